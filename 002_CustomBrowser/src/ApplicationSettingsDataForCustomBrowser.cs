@@ -51,4 +51,13 @@ namespace CustomBrowser
             public List<CustomWEBBrowserSettingViewModel> Data { get; set; } = new List<CustomWEBBrowserSettingViewModel>();
         }
     }
+    /// <summary>
+    /// 表示するファイルのパスと表示時間（LockdownSetting が書き込む Data 要素）
+    /// </summary>
+    [Serializable]
+    public class CustomWEBBrowserSettingViewModel
+    {
+        public string URIData { get; set; }
+        public int DisplaySec { get; set; }
+    }
 }

@@ -1,4 +1,3 @@
-using mshtml;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -192,7 +191,7 @@ namespace CustomBrowser
         {
             if (webBrowser != null)
             {
-                var document = webBrowser.Document as HTMLDocument;
+                dynamic document = webBrowser.Document;
                 if (document != null)
                 {
                     document.documentElement.style.overflow = "hidden";

@@ -71,8 +71,8 @@ namespace LockdownSetting
 
         // PowerShell用関連
 
-        private RunspaceConfiguration _config = null;
-        private RunspaceConfigurationEntryCollection<ScriptConfigurationEntry> _scripts = null;
+        private InitialSessionState _config = null;
+        private InitialSessionStateEntryCollection<SessionStateCommandEntry> _scripts = null;
         private string _executionPolicy = string.Empty;
 
         // ブラウザエミュレーション設定
@@ -338,15 +338,15 @@ namespace LockdownSetting
         {
             bool success = false;
             try {
-                _config = RunspaceConfiguration.Create();
-                _scripts = _config.Scripts;
+                _config = InitialSessionState.CreateDefault();
+                _scripts = _config.Commands;
 
                 string scriptFolderPath = Path.Combine(Utils.GetExecutePath(), SCRIPT_FOLDER);
                 string[] scriptFiles = Directory.GetFiles(scriptFolderPath, "*.ps1");
                 foreach (string scriptPath in scriptFiles) {
                     string fileBaseName = Path.GetFileNameWithoutExtension(scriptPath);
                     string scriptText = Utils.ReadText(scriptPath);
-                    _scripts.Append(new ScriptConfigurationEntry(fileBaseName, scriptText));
+                    _scripts.Add(new SessionStateFunctionEntry(fileBaseName, scriptText));
                 }
 
                 success = true;

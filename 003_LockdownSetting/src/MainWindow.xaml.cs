@@ -202,7 +202,7 @@ namespace LockdownSetting
 					SetUWFSetting();
 					if (_uwfSettingList.Count > 0)
 					{
-						retUWF = _lockdown.SetDiskProtected(_uwfSettingList);
+						retUWF = _lockdown.SetDiskProtected(_uwfSettingList, _lockdown.OverlayKind, (_lockdown.OverlaySizeGB ?? 0) * 1024, _lockdown.OverlayPassthrough == true);
 					}
 				}
 

@@ -8,7 +8,7 @@ namespace LockdownSetting
 {
     public partial class NavigationWindowCustomWizard : System.Windows.Navigation.NavigationWindow
     {
-        private const int WM_DWMCOLORIZATIONCOLORCHANGED = 0x320;
+        internal const int WM_DWMCOLORIZATIONCOLORCHANGED = 0x320;
 
         public ApplicationSettingsData appSettingsDataNavWindowCustomWizard;
 

@@ -206,7 +206,7 @@ namespace LockdownSetting
                 }
 
                 orgApplicationKind = applicationSettingsData.startupSettings.application.Kind;
-                applicationSettingsData.startupSettings.application.Kind = ((int)(AppKindItem.Explorer)).ToString();
+                applicationSettingsData.startupSettings.application.Kind = ((int)(StartupAppKind.Desktop)).ToString();
                 //シェルの起動
                 if (!fDriveCProtected)
                 {
@@ -238,23 +238,23 @@ namespace LockdownSetting
 
         private int GetShellLauncherSetting()
         {
-            int iRet = ((int)(AppKindItem.Explorer));
+            int iRet = ((int)(StartupAppKind.Desktop));
 
             try
             {
                 if (string.Compare(_lockdown.ShellLauncherAppPath, _lockdown.CustomBrowserPath, true) == 0)
                 {
-                    iRet = (int)AppKindItem.InternetExplorer;
+                    iRet = (int)StartupAppKind.CustomBrowser;
                     return iRet;
                 }
 
                 if (!string.IsNullOrEmpty(_lockdown.ShellLauncherAppPath))
                 {
-                    iRet = (int)AppKindItem.AnyApp;
+                    iRet = (int)StartupAppKind.Application;
                 }
                 else
                 {
-                    iRet = (int)AppKindItem.Explorer;
+                    iRet = (int)StartupAppKind.Desktop;
                 }
 
             }
@@ -314,7 +314,7 @@ namespace LockdownSetting
         /// <returns></returns>
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (msg == Consts.WM_DWMCOLORIZATIONCOLORCHANGED)
+            if (msg == NavigationWindowCustomWizard.WM_DWMCOLORIZATIONCOLORCHANGED)
             {
                 envSettingsMgr.OSAccentColor = Utils.GetOSAccentColor();
                 this.BorderBrush = new SolidColorBrush(envSettingsMgr.OSAccentColor);
@@ -690,7 +690,7 @@ namespace LockdownSetting
                         {
                             //インポート時のみ行う。
                             //シェル切り替えが指示されているときのみ、ユーザー名存在チェックを行う。
-                            if (applicationSettingsDataWork.startupSettings.application.Kind != ((int)(AppKindItem.Explorer)).ToString())
+                            if (applicationSettingsDataWork.startupSettings.application.Kind != ((int)(StartupAppKind.Desktop)).ToString())
                             {
                                 bool bDoFlag = false;
                                 string docString = "";
@@ -979,7 +979,7 @@ namespace LockdownSetting
                     //自動ログオン
                     if (applicationSettingsData.startupSettings.execUser.AutoLogon)
                     {
-                        if (applicationSettingsData.startupSettings.application.Kind != ((int)(AppKindItem.Explorer)).ToString())
+                        if (applicationSettingsData.startupSettings.application.Kind != ((int)(StartupAppKind.Desktop)).ToString())
                         {
                             //管理者パスワード取得
                             var navigationWindowCustomWizard = new NavigationWindowCustomWizard(PageManagerClass.Common.UserNameAndPassword, this);
@@ -1052,7 +1052,7 @@ namespace LockdownSetting
                     {
                         bool bWTSEReboot = false;
 
-                        if (applicationSettingsData.startupSettings.whenTheShellExits.Action == ((int)(ActionItem.Reboot)).ToString())
+                        if (applicationSettingsData.startupSettings.whenTheShellExits.Action == ((int)(ShellExitsAction.RestartDevice)).ToString())
                         {
                             bWTSEReboot = true;
                         }
@@ -1063,16 +1063,16 @@ namespace LockdownSetting
                         int iApplicationKind = 0;
                         if (!int.TryParse(applicationSettingsData.startupSettings.application.Kind, out iApplicationKind))
                         {
-                            iApplicationKind = ((int)(AppKindItem.Explorer));
+                            iApplicationKind = ((int)(StartupAppKind.Desktop));
                         }
 
                         switch (iApplicationKind)
                         {
-                            case ((int)(AppKindItem.Explorer)):
+                            case ((int)(StartupAppKind.Desktop)):
                                 fShellLauncherSettingRet = _lockdown.ClearShellLauncher();
                                 break;
-                            case ((int)(AppKindItem.AnyApp)):
-                            case ((int)(AppKindItem.InternetExplorer)):
+                            case ((int)(StartupAppKind.Application)):
+                            case ((int)(StartupAppKind.CustomBrowser)):
                                 if (!string.IsNullOrEmpty(applicationSettingsData.startupSettings.application.Path))
                                 {
                                     fShellLauncherSettingRet = _lockdown.SetShellLauncher(Utils.ExpandFilePath(applicationSettingsData.startupSettings.application.Path), bWTSEReboot);
@@ -1125,7 +1125,7 @@ namespace LockdownSetting
                         //自動ログオン
                         if (applicationSettingsData.startupSettings.execUser.AutoLogon)
                         {
-                            if (applicationSettingsData.startupSettings.application.Kind != ((int)(AppKindItem.Explorer)).ToString())
+                            if (applicationSettingsData.startupSettings.application.Kind != ((int)(StartupAppKind.Desktop)).ToString())
                             {
                                 bRetAutoLogon = Utils.SetEnabledAutoLogon(
                                     this,

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Serialization;
-using LockdownSetting_Declaration;
 
 namespace LockdownSetting
 {
@@ -133,7 +132,7 @@ namespace LockdownSetting
                     ButtonStatusUpdate(xTarget);
                 }
 
-                AppSettingsData.startupSettings.whenTheShellExits.Action = ((int)StartupSettings.WhenTheShellExits.WHENTHESHELLEXITS_ACTION.REBOOTTHESYSTEM).ToString();
+                AppSettingsData.startupSettings.whenTheShellExits.Action = ((int)ShellExitsAction.RestartDevice).ToString();
 
 
             }
@@ -158,7 +157,7 @@ namespace LockdownSetting
                     ButtonStatusUpdate(xTarget);
                 }
 
-                AppSettingsData.startupSettings.whenTheShellExits.Action = ((int)StartupSettings.WhenTheShellExits.WHENTHESHELLEXITS_ACTION.SHUTDOWNSYSTEM).ToString();
+                AppSettingsData.startupSettings.whenTheShellExits.Action = ((int)ShellExitsAction.ShutdownDevice).ToString();
             }
             catch (Exception ex)
             {

@@ -42,7 +42,7 @@ namespace LockdownSetting
                     if (AppSettingsData != null)
                     {
                         //起動対象の種類
-                        AppSettingsData.startupSettings.application.Kind = ((int)StartupTypes.EXTERNAL).ToString();
+                        AppSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Application).ToString();
                         //起動対象ファイルへのパス
                         if (Utils.ExpandFilePath(AppSettingsData.startupSettings.application.Path) == Utils.ExpandFilePath(AppSettingsData.customWEBBrowserSetting.FilePath))
                         {

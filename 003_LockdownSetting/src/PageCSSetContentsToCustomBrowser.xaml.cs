@@ -48,7 +48,7 @@ namespace LockdownSetting
                     if (AppSettingsData != null)
                     {
                         //起動対象の種類
-                        AppSettingsData.startupSettings.application.Kind = ((int)StartupTypes.INTERNAL).ToString();
+                        AppSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.CustomBrowser).ToString();
 
                         int intDefaultDisplayTime = 30;
                         if (!int.TryParse(AppSettingsData.customWEBBrowserSetting.DefaultDisplayTime, out intDefaultDisplayTime))
@@ -80,7 +80,7 @@ namespace LockdownSetting
                         }
 
                         //ブラウザモード
-                        if (AppSettingsData.customWEBBrowserSetting.BrowserEmulation == ((int)BrowserModes.Edge_Internet).ToString())
+                        if (AppSettingsData.customWEBBrowserSetting.BrowserEmulation == ApplicationSettingsData.INT_DEF_BROWSEREMULATION_EDGE.ToString())
                         {
                             this.radioBrowserModeIE.IsChecked = false;
                             this.radioBrowserModeEdge.IsChecked = true;
@@ -457,16 +457,16 @@ namespace LockdownSetting
             bool? Edge = radioBrowserModeEdge.IsChecked;
             if (IE == true)
             {
-                AppSettingsData.customWEBBrowserSetting.BrowserEmulation = ((int)BrowserModes.IE11).ToString();
+                AppSettingsData.customWEBBrowserSetting.BrowserEmulation = ApplicationSettingsData.INT_DEF_BROWSEREMULATION.ToString();
                 return;
             }
             else if (Edge == true)
             {
-                AppSettingsData.customWEBBrowserSetting.BrowserEmulation = ((int)BrowserModes.Edge_Internet).ToString();
+                AppSettingsData.customWEBBrowserSetting.BrowserEmulation = ApplicationSettingsData.INT_DEF_BROWSEREMULATION_EDGE.ToString();
                 return;
             }
 
-            AppSettingsData.customWEBBrowserSetting.BrowserEmulation = ((int)BrowserModes.IE11).ToString();
+            AppSettingsData.customWEBBrowserSetting.BrowserEmulation = ApplicationSettingsData.INT_DEF_BROWSEREMULATION.ToString();
         }
 
         private void radioBrowserModeIE_Click(object sender, RoutedEventArgs e)

@@ -1,9 +1,7 @@
-using CommonLibrary.Application;
 
 using Microsoft.Win32;
 
 using LockdownSetting;
-using SystemEnvironmentMgr;
 using System;
 using System.Collections.Generic;
 using System.Windows;

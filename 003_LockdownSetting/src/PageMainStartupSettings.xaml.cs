@@ -1,9 +1,7 @@
-using CommonLibrary.Application;
 
 using Microsoft.Win32;
 
 using LockdownSetting;
-using SystemEnvironmentMgr;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -76,30 +74,30 @@ namespace LockdownSetting
                     // appが無ければ、Desktopをアクティブにする。
                     if (!System.IO.File.Exists(Utils.ExpandFilePath(navigationWindowMain.applicationSettingsData.startupSettings.application.Path)))
                     {
-                        navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupSettingsKind.DESKTOP).ToString();
+                        navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Desktop).ToString();
                     }
                     // customBrowserが無ければ、Desktopをアクティブにする。
 
                     if (!navigationWindowMain.initializeResults.CustomBrowser)
                     {
-                        navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupSettingsKind.DESKTOP).ToString();
+                        navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Desktop).ToString();
                     }
 
                     int kind = 0;
                     if (!int.TryParse(navigationWindowMain.applicationSettingsData.startupSettings.application.Kind, out kind))
                     {
-                        kind = (int)StartupSettingsKind.DESKTOP;// デスクトップ
+                        kind = (int)StartupAppKind.Desktop;// デスクトップ
                     }
                     switch (kind)
                     {
-                        case (int)StartupSettingsKind.CUSTOM_BROWSER:
+                        case (int)StartupAppKind.CustomBrowser:
                             {
                                 this.btnDesktop.IsChecked = false;
                                 this.btnCustomBrowser.IsChecked = true;
                                 this.btnApplication.IsChecked = false;
                             }
                             break;
-                        case (int)StartupSettingsKind.APPLICATION:
+                        case (int)StartupAppKind.Application:
                             {
                                 this.btnDesktop.IsChecked = false;
                                 this.btnCustomBrowser.IsChecked = false;
@@ -108,7 +106,7 @@ namespace LockdownSetting
                             break;
                         default:// original_desktop
                             {
-                                navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupSettingsKind.DESKTOP).ToString();
+                                navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Desktop).ToString();
                                 this.btnDesktop.IsChecked = true;
                                 this.btnCustomBrowser.IsChecked = false;
                                 this.btnApplication.IsChecked = false;
@@ -143,7 +141,7 @@ namespace LockdownSetting
                 NavigationWindowMain navigationWindowMain = ViewModel.CurrentNavigationWindow as NavigationWindowMain;
                 if(navigationWindowMain != null)
                 {
-                    navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupSettingsKind.DESKTOP).ToString();
+                    navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Desktop).ToString();
                 }
             }
             catch (Exception ex) { }

@@ -21,7 +21,7 @@ namespace LockdownSetting
     /// <summary>
     /// wpf Core
     /// </summary>
-    public class Utils
+    public partial class Utils
     {
         public static string ExpandFilePath(string filePath)
         {
@@ -612,7 +612,7 @@ namespace LockdownSetting
                 List<string> ret = new List<string>();
                 using (ManagementObjectSearcher objSearcher = new ManagementObjectSearcher(
                     new SelectQuery("Win32_UserAccount",
-                    "Domain='" + Environment.MachineName + "'")))
+                    "Domain='" + EscapeWql(Environment.MachineName) + "'")))
                 {
                     foreach (ManagementObject currentObj in objSearcher.Get())
                     {
@@ -627,7 +627,7 @@ namespace LockdownSetting
                 {
                     using (ManagementObjectSearcher objSearcher = new ManagementObjectSearcher(
                         new SelectQuery("Win32_UserAccount",
-                        "Domain='" + Environment.UserDomainName + "' AND Name='" + Environment.UserName +  "'")))
+                        "Domain='" + EscapeWql(Environment.UserDomainName) + "' AND Name='" + EscapeWql(Environment.UserName) +  "'")))
                     {
                         foreach (ManagementObject currentObj in objSearcher.Get())
                         {

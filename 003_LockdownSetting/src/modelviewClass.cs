@@ -252,7 +252,7 @@ namespace LockdownSetting
             [Serializable]
             public class WhenTheShellExits
             {
-                public string Action { get; set; } = ((int)StartupShellAction.RestartShell).ToString();
+                public string Action { get; set; } = ((int)ShellExitsAction.RestartDevice).ToString();
             }
 
             [XmlElement("Application")]
