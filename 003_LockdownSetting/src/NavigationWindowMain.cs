@@ -135,17 +135,7 @@ namespace LockdownSetting
                 _lockdown.ExcludeKeyList.Clear();
                 _lockdown.ExcludeKeyList.AddRange(applicationSettingsData.keybordLimitation.KeyFilterExcludeKey.listKeys);
 
-                ////シェルの起動 - ブラウザー エミュレーション
-                //Windows Internet Explorer 11 以降は、通常、エミュレートする Internet Explorer のバージョンを自動的に決定します。ブラウザー エミュレーションは、HTML ドキュメントの互換性モードを設定することにより、このデフォルトの動作を上書きします。
-                int browserEmulation = 0;
-                _lockdown._browserEmulation = null;
-                if (int.TryParse(applicationSettingsData.customWEBBrowserSetting.BrowserEmulation, out browserEmulation))
-                {
-                    if (browserEmulation > 0)
-                    {
-                        _lockdown._browserEmulation = browserEmulation;
-                    }
-                }
+                SetBrowserEmulation();
 
                 _lockdown.ShellLauncherUserName = applicationSettingsData.startupSettings.execUser.Name;
 
@@ -234,6 +224,24 @@ namespace LockdownSetting
             {
             }
 
+        }
+
+        /// <summary>
+        /// 設定のブラウザー エミュレーションを Lockdown に渡す
+        /// </summary>
+        private void SetBrowserEmulation()
+        {
+            ////シェルの起動 - ブラウザー エミュレーション
+            //Windows Internet Explorer 11 以降は、通常、エミュレートする Internet Explorer のバージョンを自動的に決定します。ブラウザー エミュレーションは、HTML ドキュメントの互換性モードを設定することにより、このデフォルトの動作を上書きします。
+            int browserEmulation = 0;
+            _lockdown._browserEmulation = null;
+            if (int.TryParse(applicationSettingsData.customWEBBrowserSetting.BrowserEmulation, out browserEmulation))
+            {
+                if (browserEmulation > 0)
+                {
+                    _lockdown._browserEmulation = browserEmulation;
+                }
+            }
         }
 
         private int GetShellLauncherSetting()
@@ -639,8 +647,8 @@ namespace LockdownSetting
                     applicationSettingsData.customWEBBrowserSetting.Data = customWEBBrowserSettingData;
 
                     //_keyFilterDataCollection
-                    var chkList = applicationSettingsData._keyFilterDataCollection.Where(x => x.CheckStatus).ToList();//https://atmarkit.itmedia.co.jp/fdotnet/dotnettips/789linqemuryoka/linqemuryoka.html
-                    if (chkList != null)
+                    var chkList = applicationSettingsData._keyFilterDataCollection.Where(x => x.CheckStatus && x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL).ToList();//https://atmarkit.itmedia.co.jp/fdotnet/dotnettips/789linqemuryoka/linqemuryoka.html
+                    if (applicationSettingsData._keyFilterDataCollection.Count > 0)
                     {
                         applicationSettingsData.keybordLimitation.KeyFilterKey.listKeys.Clear();
                         foreach (var itemQ in chkList)
@@ -773,6 +781,13 @@ namespace LockdownSetting
                                         _lockdown.PredefinedKeyProtected.Add(item.keyName, item.enabled);//デバイスの状態をインポート
                                     }
                                 }
+                            }
+
+                            //インポートしたキー定義配列を適用対象にする
+                            _keySettingList.Clear();
+                            foreach (var item in _lockdown.PredefinedKeyProtected)
+                            {
+                                _keySettingList.Add(item.Key, applicationSettingsData.keybordLimitation.KeyFilterKey.listKeys.Any(x => x == item.Key));
                             }
                         }
                     }
@@ -1050,14 +1065,15 @@ namespace LockdownSetting
                     bool fShellLauncherSettingRet = true;
                     if (_lockdown.ShellLauncherStatus != null && !fDriveCProtected)
                     {
-                        bool bWTSEReboot = false;
+                        bool bWTSEShutdown = false;
 
-                        if (applicationSettingsData.startupSettings.whenTheShellExits.Action == ((int)(ShellExitsAction.RestartDevice)).ToString())
+                        if (applicationSettingsData.startupSettings.whenTheShellExits.Action == ((int)(ShellExitsAction.ShutdownDevice)).ToString())
                         {
-                            bWTSEReboot = true;
+                            bWTSEShutdown = true;
                         }
                         //シェルの起動
                         _lockdown.ShellLauncherUserName = applicationSettingsData.startupSettings.execUser.Name;
+                        SetBrowserEmulation();
 
 
                         int iApplicationKind = 0;
@@ -1075,7 +1091,7 @@ namespace LockdownSetting
                             case ((int)(StartupAppKind.CustomBrowser)):
                                 if (!string.IsNullOrEmpty(applicationSettingsData.startupSettings.application.Path))
                                 {
-                                    fShellLauncherSettingRet = _lockdown.SetShellLauncher(Utils.ExpandFilePath(applicationSettingsData.startupSettings.application.Path), bWTSEReboot);
+                                    fShellLauncherSettingRet = _lockdown.SetShellLauncher(Utils.ExpandFilePath(applicationSettingsData.startupSettings.application.Path), bWTSEShutdown);
                                 }
                                 break;
                             default:
@@ -1098,7 +1114,7 @@ namespace LockdownSetting
                     bRetUSBStorage = Utils.SetEnabledUSBStorage(this, applicationSettingsData.otherSettings.EnabledUSBStorage);
                     bRetDriverDelivery = Utils.SetEnabledDriverDelivery(this, applicationSettingsData.otherSettings.EnabledDriverDelivery);
                     bRetVBSSecurity = Utils.SetEnabledVBSSecurity(this, applicationSettingsData.otherSettings.EnabledVBSSecurity);
-                    if (applicationSettingsData.otherSettings.BacklightValue != -2)
+                    if (applicationSettingsData.otherSettings.BacklightValue >= 0)
                     {
                         bRetBacklightval = _lockdown.SetBrightnessValue(applicationSettingsData.otherSettings.BacklightValue);
                     }
@@ -1192,7 +1208,7 @@ namespace LockdownSetting
             {
                 bool bRet = true;
 
-                if (applicationSettingsData.otherSettings.BacklightValue != -2)
+                if (applicationSettingsData.otherSettings.BacklightValue >= 0)
                 {
                     bRet = _lockdown.SetBrightnessValue(applicationSettingsData.otherSettings.BacklightValueOrg);
                 }

@@ -131,7 +131,7 @@ namespace LockdownSetting
                 if (ViewModel != null)
                 {
                     AppSettingsData.keybordLimitation.Enabled = AppSettingsData._keyFilterDataCollection.Any(x => x.CheckStatus);
-                    var xAppList = AppSettingsData._keyFilterDataCollection.Where(x => x.CheckStatus).ToList();
+                    var xAppList = AppSettingsData._keyFilterDataCollection.Where(x => x.CheckStatus && x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL).ToList();
                     if (xAppList != null)
                     {
 

@@ -232,11 +232,9 @@ namespace LockdownSetting
             public class Application
             {
                 /// <summary>
-                /// Stored as the enum member name, for example "Desktop", while Action below is
-                /// stored as the enum's numeric value as text, so the two must be parsed
-                /// differently.
+                /// Stored as the enum's numeric value as text ("0" for Desktop), like Action below.
                 /// </summary>
-                public string Kind { get; set; } = StartupAppKind.Desktop.ToString();
+                public string Kind { get; set; } = ((int)StartupAppKind.Desktop).ToString();
                 public string Path { get; set; } = "";
             }
 
