@@ -337,6 +337,19 @@ namespace LockdownSetting
             }
         }
 
+        /// <summary>
+        /// 「タスクバー」トグルスイッチClick
+        /// </summary>
+        /// <param name="sender">イベントのソースを保持するオブジェクト</param>
+        /// <param name="e">イベントの発生箇所を保持するオブジェクト</param>
+        private void toggleSwitchTaskbar_Click( object sender, RoutedEventArgs e ) {
+            try {
+                updateControlData();
+            }
+            catch ( Exception ) {
+            }
+        }
+
         private void sliderBacklight_DragEnter( object sender, System.Windows.DragEventArgs e ) {
         }
 
