@@ -2,10 +2,10 @@
  * A toggle-style menu button whose header rectangle and two labels are recoloured in code from
  * three inputs: IsEnabled, the IsSelected dependency property and OSAccentColor. OnApplyTemplate
  * looks up the named template parts and only then raises the OnApplyTemplateDone flag. The
- * IsSelected and OSAccentColor change callbacks check that flag before calling UpdateState. A
- * change made before the template exists is therefore ignored instead of touching null fields.
- * Colours are recomputed only on those two property changes or an explicit UpdateState call, not
- * when the template is first applied.
+ * IsSelected and OSAccentColor change callbacks and the IsEnabledChanged handler check that flag
+ * before calling UpdateState. A change made before the template exists is therefore ignored
+ * instead of touching null fields; the colours are computed once the template has been applied,
+ * and again on each of those changes or an explicit UpdateState call.
  */
 using System;
 using System.Windows;
@@ -139,6 +139,14 @@ namespace LockdownSetting
 
         public CustomControlMenu() : base()
         {
+            // 有効・無効が切り替わったら色を更新する
+            this.IsEnabledChanged += (sender, e) =>
+            {
+                if (OnApplyTemplateDone)
+                {
+                    UpdateState();
+                }
+            };
         }
 
         /// <summary>
@@ -206,8 +214,9 @@ namespace LockdownSetting
                 labelMain = GetTemplateChild("PART_LabelMain") as Label;
 
                 // Raised only after all three lookups, which enables the IsSelected and
-                // OSAccentColor callbacks. Colours are not refreshed at this point.
+                // OSAccentColor callbacks; the colours then start from the current state.
                 OnApplyTemplateDone = true;
+                UpdateState();
             }
             catch (Exception)
             {

@@ -77,7 +77,7 @@ namespace LockdownSetting
                     int dispSec = item.DisplaySec;
                     if (IsStartWithUrlScheme(uridata))
                     {
-                        if (uridata.StartsWith(STR_FILE_SCHEME))
+                        if (uridata.StartsWith(STR_FILE_SCHEME, StringComparison.OrdinalIgnoreCase))
                         {
                             // ファイルスキーマが付いている場合
                             uridata = uridata.Substring(STR_FILE_SCHEME.Length);

@@ -449,6 +449,7 @@ namespace LockdownSetting
                     // フィルターの管理下にある Volume のステータス
                     List<DriveInfo> localDrives = Utils.GetFixedDrives();
                     List<string> unremovableDrives = Utils.GetExternalUsbDiskDrives();
+                    _diskProtected.Clear();
                     foreach (DriveInfo driveInfo in localDrives) {
                         if (unremovableDrives.Contains(driveInfo.Name) == false) { // 外付けでないドライブ
                             string driveLetter = driveInfo.Name[0] + ":";
@@ -1255,11 +1256,13 @@ namespace LockdownSetting
         private string GetVolumeNameFromDriveLetter(string driveLetter)
         {
             try {
-                ManagementObjectSearcher seacher = new ManagementObjectSearcher(
+                using (ManagementObjectSearcher seacher = new ManagementObjectSearcher(
                     @"\\" + Environment.MachineName + @"\root\CIMV2",
                     "SELECT * FROM Win32_Volume"
-                );
-                foreach (ManagementObject drv in seacher.Get()) {
+                ))
+                using (ManagementObjectCollection drvs = seacher.Get())
+                foreach (ManagementObject drv in drvs)
+                using (drv) {
                     string dl = drv["DriveLetter"] as string;
                     string di = drv["DeviceID"] as string;
                     if (dl != null && di != null) {

@@ -112,7 +112,7 @@ namespace LockdownSetting
                 {
                     LoadAppSettings(datFilePath);//ファイルから読み込み
                 }
-                else
+                if (applicationSettingsData == null)//ファイルが無い、または読み込めない
                 {
                     applicationSettingsData = new ApplicationSettingsData();
                     applicationSettingsData.keybordLimitation.KeyFilterExcludeKey.listKeys.Clear();
@@ -222,6 +222,10 @@ namespace LockdownSetting
             }
             catch (Exception)
             {
+                //処理失敗
+                this.Cursor = Cursors.Arrow;
+                MessageBox.Show(this, Properties.Resources.MSG_INITIALIZE_ERROR, Properties.Resources.MSG_TITLE, MessageBoxButton.OK, MessageBoxImage.Error);
+                this.Close();
             }
 
         }
@@ -250,7 +254,7 @@ namespace LockdownSetting
 
             try
             {
-                if (string.Compare(_lockdown.ShellLauncherAppPath, _lockdown.CustomBrowserPath, true) == 0)
+                if (!string.IsNullOrEmpty(_lockdown.ShellLauncherAppPath) && string.Compare(_lockdown.ShellLauncherAppPath, _lockdown.CustomBrowserPath, true) == 0)
                 {
                     iRet = (int)StartupAppKind.CustomBrowser;
                     return iRet;
@@ -687,7 +691,8 @@ namespace LockdownSetting
                     catch (Exception ex)
                     {
                         MessageBox.Show("設定ファイルの読み込みに失敗しました。" + Environment.NewLine + "ファイルパス：" + targetPath + Environment.NewLine + Environment.NewLine + ex.Message, Properties.Resources.MSG_TITLE, MessageBoxButton.OK, MessageBoxImage.Warning);
-                        // 読み込み時にエラーが発生した場合は上書きさせる。
+                        // 読み込み時にエラーが発生した場合は失敗を返し、起動時は既定の設定で上書きさせる。
+                        return false;
                     }
 
                     if (applicationSettingsDataWork != null)
@@ -1174,9 +1179,12 @@ namespace LockdownSetting
                     try
                     {
                         //設定ファイル保存
-                        SaveAppSettings(datFilePath);
+                        bErr = !SaveAppSettings(datFilePath);
                         //再起動
-                        Utils.RebootSystem();
+                        if (!bErr)
+                        {
+                            Utils.RebootSystem();
+                        }
                     }
                     catch (Exception)
                     {

@@ -52,9 +52,9 @@ namespace LockdownSetting
             bool isOk = false;
             // Compares the Key enum values as ints, which relies on D0 to D9 and NumPad0 to
             // NumPad9 each being contiguous ranges.
-            if ((int)Key.D0 <= (int)e.Key && (int)e.Key <= (int)Key.D9)
+            if ((int)Key.D0 <= (int)e.Key && (int)e.Key <= (int)Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) == 0)
             {
-                // キーボードの0～9キーは、OK
+                // キーボードの0～9キーは、Shiftなしなら OK
                 isOk = true;
             }
             else if ((int)Key.NumPad0 <= (int)e.Key && (int)e.Key <= (int)Key.NumPad9)
@@ -110,13 +110,12 @@ namespace LockdownSetting
                 }
                 else
                 {
-                    // Only digits can be typed, so Parse normally succeeds; any exception it
-                    // throws is caught, and focus is then allowed to leave with the text
-                    // unchanged.
-                    int numeric = int.Parse(this.Text);
-                    if (numeric < INT_MIN_NUM)
+                    // Text that is not a number or does not fit in an int is reset like an
+                    // out-of-range value.
+                    int numeric;
+                    if (int.TryParse(this.Text, out numeric) == false || numeric < INT_MIN_NUM)
                     {
-                        //数値が最小値未満
+                        //数値でない、または数値が最小値未満
                         this.Text = INT_DEF_NUM.ToString();
                         isReset = true;
                     }

@@ -88,7 +88,9 @@ namespace LockdownSetting
                         using (ManagementObjectSearcher searcher =
                           new ManagementObjectSearcher(new SelectQuery("Win32_UserAccount", "Domain='" + System.Environment.MachineName + "'")))
                         {
-                            foreach (ManagementObject envVar in searcher.Get())
+                            using (ManagementObjectCollection users = searcher.Get())
+                            foreach (ManagementObject envVar in users)
+                            using (envVar)
                             {
                                 bool? isDisabled = envVar["Disabled"] as bool?;//無効であるか
                                 if (isDisabled != null && isDisabled == false)
@@ -147,6 +149,7 @@ namespace LockdownSetting
             catch (Exception ex)
             {
                 Debug.WriteLine(ex.Message);
+                Mouse.OverrideCursor = null;
             }
 
         }

@@ -78,6 +78,7 @@ namespace LockdownSetting
                         win.applicationSettingsData.keybordLimitation.Enabled = false;
                         target.IsChecked = false;
                         ButtonStatusUpdate(target);
+                        win.SaveAppSettings(win.datFilePath);
                     }
                     return;
                 }

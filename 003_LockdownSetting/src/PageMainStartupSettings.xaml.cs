@@ -71,14 +71,16 @@ namespace LockdownSetting
                 {
                     navigationWindowMain.envSettingsMgr.PageNameSubCategory = "";
 
-                    // appが無ければ、Desktopをアクティブにする。
-                    if (!System.IO.File.Exists(Utils.ExpandFilePath(navigationWindowMain.applicationSettingsData.startupSettings.application.Path)))
+                    // appが選ばれていて無ければ、Desktopをアクティブにする。
+                    if (navigationWindowMain.applicationSettingsData.startupSettings.application.Kind == ((int)StartupAppKind.Application).ToString()
+                        && !System.IO.File.Exists(Utils.ExpandFilePath(navigationWindowMain.applicationSettingsData.startupSettings.application.Path)))
                     {
                         navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Desktop).ToString();
                     }
-                    // customBrowserが無ければ、Desktopをアクティブにする。
+                    // customBrowserが選ばれていて無ければ、Desktopをアクティブにする。
 
-                    if (!navigationWindowMain.initializeResults.CustomBrowser)
+                    if (navigationWindowMain.applicationSettingsData.startupSettings.application.Kind == ((int)StartupAppKind.CustomBrowser).ToString()
+                        && !navigationWindowMain.initializeResults.CustomBrowser)
                     {
                         navigationWindowMain.applicationSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.Desktop).ToString();
                     }

@@ -263,10 +263,6 @@ namespace LockdownSetting
         {
             try
             {
-                if (this.IsEnabled == false)
-                {
-                    return;
-                }
                 if (this.IsChecked.HasValue == false)
                 {
                     return;

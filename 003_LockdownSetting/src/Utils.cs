@@ -79,26 +79,29 @@ namespace LockdownSetting
 
             try
             {
-                var searcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", "select DeviceID, MediaType, InterfaceType from Win32_DiskDrive");
-                foreach (ManagementObject diskDrive in searcher.Get())
+                using (var searcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", "select DeviceID, MediaType, InterfaceType from Win32_DiskDrive"))
+                using (var diskDrives = searcher.Get())
+                foreach (ManagementObject diskDrive in diskDrives)
                 {
-                    var mediaType = diskDrive["MediaType"].ToString().ToLower();
-                    var interfaceType = diskDrive["InterfaceType"].ToString().ToLower();
+                    var mediaType = Convert.ToString(diskDrive["MediaType"]).ToLower();
+                    var interfaceType = Convert.ToString(diskDrive["InterfaceType"]).ToLower();
 
                     //Get usb Drives
                     if (mediaType.Contains("external") && interfaceType.Contains("usb"))
                     {
                         //find Logical Drives
                         var logicalDiskQuery = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
-                        var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery);
-                        foreach (ManagementObject partition in logicalDiskSearcher.Get())
+                        using (var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery))
+                        using (var partitions = logicalDiskSearcher.Get())
+                        foreach (ManagementObject partition in partitions)
                         {
                             if (partition != null)
                             {
                                 //Find all partitions on all Drives
                                 var partitionQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partition["DeviceID"]);
-                                var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery);
-                                foreach (ManagementObject disk in partitionSearcher.Get())
+                                using (var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery))
+                                using (var disks = partitionSearcher.Get())
+                                foreach (ManagementObject disk in disks)
                                 {
                                     if (disk != null)
                                     {
@@ -130,26 +133,29 @@ namespace LockdownSetting
         {
             try
             {
-                var searcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", "select DeviceID, MediaType, InterfaceType from Win32_DiskDrive");
-                foreach (ManagementObject diskDrive in searcher.Get())
+                using (var searcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", "select DeviceID, MediaType, InterfaceType from Win32_DiskDrive"))
+                using (var diskDrives = searcher.Get())
+                foreach (ManagementObject diskDrive in diskDrives)
                 {
-                    var mediaType = diskDrive["MediaType"].ToString().ToLower();
-                    var interfaceType = diskDrive["InterfaceType"].ToString().ToLower();
+                    var mediaType = Convert.ToString(diskDrive["MediaType"]).ToLower();
+                    var interfaceType = Convert.ToString(diskDrive["InterfaceType"]).ToLower();
 
                     //Get usb Drives
                     if (mediaType.Contains("external") && interfaceType.Contains("usb"))
                     {
                         //find Logical Drives
                         var logicalDiskQuery = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
-                        var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery);
-                        foreach (ManagementObject partition in logicalDiskSearcher.Get())
+                        using (var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery))
+                        using (var partitions = logicalDiskSearcher.Get())
+                        foreach (ManagementObject partition in partitions)
                         {
                             if (partition != null)
                             {
                                 //Find all partitions on all Drives
                                 var partitionQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partition["DeviceID"]);
-                                var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery);
-                                foreach (ManagementObject disk in partitionSearcher.Get())
+                                using (var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery))
+                                using (var disks = partitionSearcher.Get())
+                                foreach (ManagementObject disk in disks)
                                 {
                                     if (disk != null && 0 == string.Compare(driveLetter, disk["Name"].ToString(), true))
                                     {

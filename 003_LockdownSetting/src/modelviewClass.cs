@@ -373,7 +373,7 @@ namespace LockdownSetting
             // exactly as written in the file.
             this.ExePath = Utils.ExpandFilePath(exePath);
             this.Text = text;
-            this.Detail = "";
+            this.Detail = detail;
         }
     }
 
