@@ -120,11 +120,6 @@ namespace LockdownSetting
                     SaveAppSettings(datFilePath);//ファイル既定ファイル作成
                 }
 
-                if (applicationSettingsData == null)
-                {
-                    throw new InvalidDataException();
-                }
-
                 applicationSettingsData.startupSettings.execUser.AutoLogon = Utils.IsEnabledAutoLogon(this);
 
                 _lockdown = new Lockdown(this);
