@@ -12,11 +12,11 @@ namespace LockdownSetting.Tests
         public void EveryCommandLockdownInvokes_HasAScriptWithTheSameParameters()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "003_LockdownSetting", "src", "Lockdown.cs")))
+            while (!File.Exists(Path.Combine(dir, "LockdownSetting", "Lockdown.cs")))
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
-            string source = File.ReadAllText(Path.Combine(dir, "003_LockdownSetting", "src", "Lockdown.cs"));
+            string source = File.ReadAllText(Path.Combine(dir, "LockdownSetting", "Lockdown.cs"));
             var commands = Regex.Matches(source, @"AddCommand\(""([^""]+)""\)((?:(?!AddCommand\(|ps\.Commands).)*)", RegexOptions.Singleline).Cast<Match>()
                 .Where(m => !m.Groups[1].Value.EndsWith("-ExecutionPolicy")).ToList();
             Assert.Equal(21, commands.Select(m => m.Groups[1].Value).Distinct().Count());
