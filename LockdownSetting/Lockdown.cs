@@ -448,12 +448,12 @@ namespace LockdownSetting
 
                     // フィルターの管理下にある Volume のステータス
                     List<DriveInfo> localDrives = Utils.GetFixedDrives();
-                    List<string> unremovableDrives = Utils.GetExternalUsbDiskDrives();
+                    List<string> externalUsbDrives = Utils.GetExternalUsbDiskDrives();
                     _diskProtected.Clear();
                     foreach (DriveInfo driveInfo in localDrives) {
-                        if (unremovableDrives.Contains(driveInfo.Name) == false) { // 外付けでないドライブ
+                        if (externalUsbDrives.Contains(driveInfo.Name) == false) { // 外付けでないドライブ
                             string driveLetter = driveInfo.Name[0] + ":";
-                            bool? status = GetVoumeProtectedStatus(ps, driveLetter);
+                            bool? status = GetVolumeProtectedStatus(ps, driveLetter);
                             _diskProtected.Add(driveLetter, status);
                         }
                     }
@@ -487,7 +487,7 @@ namespace LockdownSetting
 
                             // オーバーレイ種別とオーバーレイサイズが設定されているときに空き領域パススルーを調べる
                             if (_OverlayKind != null && _OverlaySizeGB.HasValue) {
-                                _OverlayPassthrough = GetVoumeProtectedOverlayPassthrough(ps);
+                                _OverlayPassthrough = GetVolumeProtectedOverlayPassthrough(ps);
                             }
                         }
                     }
@@ -502,8 +502,8 @@ namespace LockdownSetting
                     _brightnessValue = GetBrightnessValue(ps);
 
                     // 無線LAN
-                    int _WLANEnable = GetWLANEnable(ps);
-                    switch (_WLANEnable) {
+                    int wlanState = GetWLANEnable(ps);
+                    switch (wlanState) {
                         case -1:
                             _wlanExist = false;
                             _wlanEnable = false;
@@ -523,8 +523,8 @@ namespace LockdownSetting
                     }
 
                     // Bluetooth
-                    int _BluetoothEnable = GetBluetoothEnable(ps);
-                    switch (_BluetoothEnable) {
+                    int bluetoothState = GetBluetoothState(ps);
+                    switch (bluetoothState) {
                         case 0:
                             _bluetoothExist = false;
                             _bluetoothEnable = false;
@@ -613,7 +613,7 @@ namespace LockdownSetting
         }
 
         // オーバーレイ内の「空き領域パススルー」の現在設定を確認する
-        private bool? GetVoumeProtectedOverlayPassthrough(PowerShell ps)
+        private bool? GetVolumeProtectedOverlayPassthrough(PowerShell ps)
         {
             try {
                 PSCommand cmd = new PSCommand();
@@ -656,20 +656,20 @@ namespace LockdownSetting
                 int indexNS = getconfigString.IndexOf("次回のセッションの設定", 0);
 
                 // "空き領域パススルー:"
-                int i1 = getconfigString.IndexOf(STR_PASSTHROUGH, indexSS);
+                int indexPassthrough = getconfigString.IndexOf(STR_PASSTHROUGH, indexSS);
                 if ((indexNS >= 0) && (indexSS < indexNS) && ( // 次回のセッションの設定="" で始まらない
-                    (i1 > indexNS) || (i1 < 0) // 空き領域パススルーが "次回のセッションの設定" の後にあるか、見当たらない
+                    (indexPassthrough > indexNS) || (indexPassthrough < 0) // 空き領域パススルーが "次回のセッションの設定" の後にあるか、見当たらない
                 )) {
                     return null;
                 }
-                if (i1 < 0) {
+                if (indexPassthrough < 0) {
                     return null;
                 }
-                int i2 = getconfigString.IndexOf(Environment.NewLine, i1);
-                if (i2 < 0) {
+                int indexLineEnd = getconfigString.IndexOf(Environment.NewLine, indexPassthrough);
+                if (indexLineEnd < 0) {
                     return null;
                 }
-                string passStr = getconfigString.Substring(i1 + STR_PASSTHROUGH.Length, i2 - (i1 + STR_PASSTHROUGH.Length) - 1 + Environment.NewLine.Length);
+                string passStr = getconfigString.Substring(indexPassthrough + STR_PASSTHROUGH.Length, indexLineEnd - (indexPassthrough + STR_PASSTHROUGH.Length) - 1 + Environment.NewLine.Length);
                 passStr = passStr?.Trim();
                 if (string.IsNullOrEmpty(passStr)) {
                     return null;
@@ -696,7 +696,7 @@ namespace LockdownSetting
         }
 
         // Volume の「ブート時保護」ステータス
-        private bool? GetVoumeProtectedStatus(PowerShell ps, string driveLetter)
+        private bool? GetVolumeProtectedStatus(PowerShell ps, string driveLetter)
         {
             try {
                 string volumename = GetVolumeNameFromDriveLetter(driveLetter);
@@ -743,23 +743,23 @@ namespace LockdownSetting
 
             Collection<PSObject> psOutput = ps.Invoke();
             if (psOutput.Count > 0) {
-                bool driveKeyBlock = false;
+                bool isBlocked = false;
                 foreach (PSObject obj in psOutput) {
                     string keyName = obj.Properties["Id"].Value as string;
-                    bool? _keyBlock = obj.Properties["Enabled"].Value as bool?;
-                    if ((keyName != null) && _keyBlock.HasValue) {
+                    bool? keyBlock = obj.Properties["Enabled"].Value as bool?;
+                    if ((keyName != null) && keyBlock.HasValue) {
                         // 表示リスト
-                        PredefinedKeyList.Add(new PredefinedKeyListData() { keyName = keyName, enabled = _keyBlock.Value});
+                        PredefinedKeyList.Add(new PredefinedKeyListData() { keyName = keyName, enabled = keyBlock.Value});
                         if (ExcludeKeyList.Contains(keyName) == false) {
                             // 除外キーでなければ制御状態
-                            PredefinedKeyProtected.Add(keyName, _keyBlock.Value);
-                            if (_keyBlock == true) {
-                                driveKeyBlock = true;
+                            PredefinedKeyProtected.Add(keyName, keyBlock.Value);
+                            if (keyBlock == true) {
+                                isBlocked = true;
                             }
                         }
                     }
                 }
-                return driveKeyBlock;
+                return isBlocked;
             }
 
             return null;
@@ -836,20 +836,20 @@ namespace LockdownSetting
                     ps.Runspace = runspace;
 
                     // オーバーレイ
-                    bool retOverlaySet = SetOverlayConfiguration(ps, overlayKind, overlaySizeMB, overlayPassthrough);
-                    if (retOverlaySet) {
+                    bool success = SetOverlayConfiguration(ps, overlayKind, overlaySizeMB, overlayPassthrough);
+                    if (success) {
                         // ブート時保護
                         foreach (string driveLetter in diskProtected.Keys) {
                             // null なら何もしない。未設定のままにしておく。
                             if (diskProtected[driveLetter].HasValue) {
-                                retOverlaySet = SetVolumeProtected(ps, driveLetter, diskProtected[driveLetter].Value);
-                                if (retOverlaySet == false) {
+                                success = SetVolumeProtected(ps, driveLetter, diskProtected[driveLetter].Value);
+                                if (success == false) {
                                     break;
                                 }
                             }
                         }
                     }
-                    return retOverlaySet;
+                    return success;
                 }
             }
         }
@@ -864,14 +864,14 @@ namespace LockdownSetting
                 cmd.AddParameter("OverlayKind", overlayKind);
                 cmd.AddParameter("SizeMB", overlaySizeMB);
                 // "Passthrough"オプション 0:オフ,1:オン,2:指定なし
-                int OverlayPassthrough = 0;
+                int passthroughOption = 0;
                 if (overlayPassthrough) {
-                    OverlayPassthrough = 1;
+                    passthroughOption = 1;
                 }
                 else {
-                    OverlayPassthrough = 0;
+                    passthroughOption = 0;
                 }
-                cmd.AddParameter("Passthrough", OverlayPassthrough);
+                cmd.AddParameter("Passthrough", passthroughOption);
 
                 ps.Commands = cmd;
                 ps.Streams.Error.Clear();
@@ -1256,11 +1256,11 @@ namespace LockdownSetting
         private string GetVolumeNameFromDriveLetter(string driveLetter)
         {
             try {
-                using (ManagementObjectSearcher seacher = new ManagementObjectSearcher(
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(
                     @"\\" + Environment.MachineName + @"\root\CIMV2",
                     "SELECT * FROM Win32_Volume"
                 ))
-                using (ManagementObjectCollection drvs = seacher.Get())
+                using (ManagementObjectCollection drvs = searcher.Get())
                 foreach (ManagementObject drv in drvs)
                 using (drv) {
                     string dl = drv["DriveLetter"] as string;
@@ -1394,7 +1394,7 @@ namespace LockdownSetting
         }
 
         // Bluetooth
-        private int GetBluetoothEnable(PowerShell ps)
+        private int GetBluetoothState(PowerShell ps)
         {
             try {
                 PSCommand cmd = new PSCommand();

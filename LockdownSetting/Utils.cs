@@ -46,10 +46,10 @@ namespace LockdownSetting
         /// <param name="hWnd"></param>
         public static void HideSystemMenu(IntPtr hWnd)
         {
-            int intValue = NativeMethods.GetWindowLong(hWnd, GWL_STYLE);
-            intValue &= ~WS_SYSMENU;
+            int windowStyle = NativeMethods.GetWindowLong(hWnd, GWL_STYLE);
+            windowStyle &= ~WS_SYSMENU;
 
-            NativeMethods.SetWindowLong(hWnd, GWL_STYLE, intValue);
+            NativeMethods.SetWindowLong(hWnd, GWL_STYLE, windowStyle);
         }
 
         /// <summary>
@@ -89,18 +89,18 @@ namespace LockdownSetting
                     //Get usb Drives
                     if (mediaType.Contains("external") && interfaceType.Contains("usb"))
                     {
-                        //find Logical Drives
-                        var logicalDiskQuery = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
-                        using (var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery))
-                        using (var partitions = logicalDiskSearcher.Get())
+                        //Find all partitions on all Drives
+                        var partitionQuery = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
+                        using (var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery))
+                        using (var partitions = partitionSearcher.Get())
                         foreach (ManagementObject partition in partitions)
                         {
                             if (partition != null)
                             {
-                                //Find all partitions on all Drives
-                                var partitionQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partition["DeviceID"]);
-                                using (var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery))
-                                using (var disks = partitionSearcher.Get())
+                                //find Logical Drives
+                                var logicalDiskQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partition["DeviceID"]);
+                                using (var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery))
+                                using (var disks = logicalDiskSearcher.Get())
                                 foreach (ManagementObject disk in disks)
                                 {
                                     if (disk != null)
@@ -143,18 +143,18 @@ namespace LockdownSetting
                     //Get usb Drives
                     if (mediaType.Contains("external") && interfaceType.Contains("usb"))
                     {
-                        //find Logical Drives
-                        var logicalDiskQuery = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
-                        using (var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery))
-                        using (var partitions = logicalDiskSearcher.Get())
+                        //Find all partitions on all Drives
+                        var partitionQuery = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
+                        using (var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery))
+                        using (var partitions = partitionSearcher.Get())
                         foreach (ManagementObject partition in partitions)
                         {
                             if (partition != null)
                             {
-                                //Find all partitions on all Drives
-                                var partitionQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partition["DeviceID"]);
-                                using (var partitionSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", partitionQuery))
-                                using (var disks = partitionSearcher.Get())
+                                //find Logical Drives
+                                var logicalDiskQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partition["DeviceID"]);
+                                using (var logicalDiskSearcher = new ManagementObjectSearcher(@"\\" + Environment.MachineName + @"\root\CIMV2", logicalDiskQuery))
+                                using (var disks = logicalDiskSearcher.Get())
                                 foreach (ManagementObject disk in disks)
                                 {
                                     if (disk != null && 0 == string.Compare(driveLetter, disk["Name"].ToString(), true))
@@ -527,8 +527,7 @@ namespace LockdownSetting
         /// <returns></returns>
         public static int ReadIntFromIni(string section, string key, string filePath, int defaultValue = -1)
         {
-            string defaultString = "";
-            string readText = ReadStringFromIni(section, key, filePath, defaultString);
+            string readText = ReadStringFromIni(section, key, filePath, "");
             int readValue = 0;
             if (int.TryParse(readText, out readValue))
             {
@@ -672,8 +671,8 @@ namespace LockdownSetting
                     return false;
                 }
 
-                using (DirectoryEntry AD = new DirectoryEntry("WinNT://" + Environment.MachineName + ",computer"))
-                using (DirectoryEntry NewUser = AD.Children.Add(UserName, "user"))
+                using (DirectoryEntry localComputer = new DirectoryEntry("WinNT://" + Environment.MachineName + ",computer"))
+                using (DirectoryEntry NewUser = localComputer.Children.Add(UserName, "user"))
                 {
                     NewUser.Invoke("SetPassword", new object[] { Password });
                     NewUser.Invoke("Put", new object[] { "Description", "" });
@@ -681,21 +680,21 @@ namespace LockdownSetting
 
                     if (AdminRight)
                     {
-                        using (DirectoryEntry group = AD.Children.Find("Administrators", "group"))
+                        using (DirectoryEntry group = localComputer.Children.Find("Administrators", "group"))
                         {
                             if (group != null)
                             {
-                                group.Invoke("Add", new object[] { NewUser.Path.ToString() });
+                                group.Invoke("Add", new object[] { NewUser.Path });
                             }
                         }
                     }
                     else
                     {
-                        using (DirectoryEntry group = AD.Children.Find("Users", "group"))
+                        using (DirectoryEntry group = localComputer.Children.Find("Users", "group"))
                         {
                             if (group != null)
                             {
-                                group.Invoke("Add", new object[] { NewUser.Path.ToString() });
+                                group.Invoke("Add", new object[] { NewUser.Path });
                             }
                         }
                     }
@@ -732,10 +731,10 @@ namespace LockdownSetting
                     return false;
                 }
 
-                using (DirectoryEntry AD = new DirectoryEntry("WinNT://" + Environment.MachineName + ",computer"))
-                using (DirectoryEntry RemoveUser = AD.Children.Find(UserName))
+                using (DirectoryEntry localComputer = new DirectoryEntry("WinNT://" + Environment.MachineName + ",computer"))
+                using (DirectoryEntry RemoveUser = localComputer.Children.Find(UserName))
                 {
-                    AD.Children.Remove(RemoveUser);
+                    localComputer.Children.Remove(RemoveUser);
                 }
 
                 return true;
@@ -765,8 +764,8 @@ namespace LockdownSetting
 
                 string SID = "";
 
-                using (DirectoryEntry AD = new DirectoryEntry("WinNT://" + Environment.MachineName + ",computer"))
-                using (DirectoryEntry User = AD.Children.Find(UserName))
+                using (DirectoryEntry localComputer = new DirectoryEntry("WinNT://" + Environment.MachineName + ",computer"))
+                using (DirectoryEntry User = localComputer.Children.Find(UserName))
                 {
                     SID = new SecurityIdentifier((byte[])User.Properties["objectSid"].Value, 0).ToString();
                 }
@@ -1219,7 +1218,6 @@ namespace LockdownSetting
         {
             try
             {
-                int DON_T_USE_VALUE = REG_VALUE_DISABLED;
                 bool enabled = false;
                 RegistryView regView = RegistryView.Registry32;
                 if (Environment.Is64BitOperatingSystem)
@@ -1235,7 +1233,7 @@ namespace LockdownSetting
                         {
                             if (rgAL != null)
                             {
-                                string strVal = (string)rgAL.GetValue(REG_EN_AUTOADMINLOGON, DON_T_USE_VALUE.ToString());
+                                string strVal = (string)rgAL.GetValue(REG_EN_AUTOADMINLOGON, REG_VALUE_DISABLED.ToString());
                                 if (strVal == REG_VALUE_ENABLED.ToString())
                                 {
                                     enabled = true;
@@ -1429,13 +1427,13 @@ namespace LockdownSetting
         {
             try
             {
-                string systemDir = Path.GetPathRoot(System.Environment.SystemDirectory);
-                if (string.IsNullOrEmpty(systemDir))
+                string systemDriveRoot = Path.GetPathRoot(System.Environment.SystemDirectory);
+                if (string.IsNullOrEmpty(systemDriveRoot))
                 {
                     return 0;
                 }
                 
-                var target = DriveInfo.GetDrives().FirstOrDefault(x => (x.Name == systemDir));
+                var target = DriveInfo.GetDrives().FirstOrDefault(x => (x.Name == systemDriveRoot));
                 if (null == target)
                 {
                     return 0;
