@@ -84,18 +84,18 @@ namespace LockdownSetting
             {
                 if (model.KeyButtonType == KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL)
                 {
-                    bool chkbool = false;
+                    bool selectAll = false;
                     // The check box has already toggled when Click fires, so its IsChecked is the
                     // new select-all state. That state is copied to every row, including the
                     // select-all row itself.
                     if (((CheckBox)sender).IsChecked == true)
                     {
-                        chkbool = true;
+                        selectAll = true;
                     }
                     
                     for (int i = 0; i < _keyFilterDataCollection.Count; i++)
                     {
-                        _keyFilterDataCollection[i].CheckStatus = chkbool;
+                        _keyFilterDataCollection[i].CheckStatus = selectAll;
                     }
                 }
                 else
@@ -105,21 +105,21 @@ namespace LockdownSetting
                     // example, with A and B checked, unchecking B clears it.
                     model.CheckStatus = !model.CheckStatus;
 
-                    bool chkbool = true;
+                    bool selectAll = true;
                     foreach (var x in _keyFilterDataCollection)
                     {
                         if (x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL)
                         {
                             if (x.CheckStatus == false)
                             {
-                                chkbool = false;
+                                selectAll = false;
                                 break;
                             }
                         }
                     }
                     // Index 0 is always the select-all row because SetupKeyData adds it first. A
                     // click can only come from a row, so the collection is not empty here.
-                    _keyFilterDataCollection[0].CheckStatus = chkbool;
+                    _keyFilterDataCollection[0].CheckStatus = selectAll;
                 }
             }
         }

@@ -86,9 +86,9 @@ namespace LockdownSetting
                 _keySettingList.Add(kv.Key, kv.Value);
             }
 
-            foreach (var kv2 in _lockdown.DiskProtected)
+            foreach (var kv in _lockdown.DiskProtected)
             {
-                _uwfSettingList.Add(kv2.Key, kv2.Value);
+                _uwfSettingList.Add(kv.Key, kv.Value);
             }
 
             if (_lockdown.KeyboardFilterStatus != null)
@@ -385,8 +385,8 @@ namespace LockdownSetting
 		{
 			var ofDialog = new Microsoft.Win32.OpenFileDialog();
 			int previousSelected = -1;
-			if (appNoAuto.IsChecked == true) previousSelected = 0;
-			else if (appCustomBrowser.IsChecked == true) previousSelected = 1;
+			if (appNoAuto.IsChecked == true) previousSelected = (int)AppType.NoAuto;
+			else if (appCustomBrowser.IsChecked == true) previousSelected = (int)AppType.CustomWebBrowser;
 
 			appNoAuto.IsChecked = false;
 			appCustomBrowser.IsChecked = false;
@@ -419,12 +419,12 @@ namespace LockdownSetting
 				{
 					appCustom.IsChecked = false;
 				}
-				if (previousSelected == 0)
+				if (previousSelected == (int)AppType.NoAuto)
 				{					
 					appNoAuto.IsChecked = true;
 					appCustomBrowser.IsChecked = false;
 				}
-				else if (previousSelected == 1)
+				else if (previousSelected == (int)AppType.CustomWebBrowser)
 				{					
 					appNoAuto.IsChecked = false;
 					appCustomBrowser.IsChecked = true;
@@ -999,7 +999,7 @@ namespace LockdownSetting
 			}
 		}
 
-		private void DisableAllButtons(bool fEnable)
+		private void EnableAllButtons(bool fEnable)
 		{
             driveC.IsEnabled = fEnable;
             driveD.IsEnabled = fEnable;
@@ -1147,13 +1147,13 @@ namespace LockdownSetting
 			{
 				this.Cursor = Cursors.Wait;
 				//ボタンすべてを無効にする
-				this.DisableAllButtons(false);
+				this.EnableAllButtons(false);
 			}
 			else
 			{
 				this.Cursor = Cursors.Arrow;
 				//ボタンすべてを有効にする
-				this.DisableAllButtons(true);
+				this.EnableAllButtons(true);
 			}
 		}
 
@@ -1273,7 +1273,7 @@ namespace LockdownSetting
 			selectedUserLabelL.Visibility = Visibility.Hidden;
 			selectedUserLabel.Visibility = Visibility.Hidden;
 			selectedUserLabelR.Visibility = Visibility.Hidden;
-			selsectedUserEditBtn.Visibility = Visibility.Visible;
+			selectedUserEditBtn.Visibility = Visibility.Visible;
 			selectedUserEdit.Visibility = Visibility.Visible;
 			selectedUserEdit.Focus();
 			e.Handled = false;
@@ -1284,14 +1284,14 @@ namespace LockdownSetting
 			selectedUserEdit.SelectAll();
 		}
 
-		private void selsectedUserEditBtn_Click(object sender, RoutedEventArgs e)
+		private void selectedUserEditBtn_Click(object sender, RoutedEventArgs e)
 		{
 			if (string.IsNullOrEmpty(selectedUserEdit.Text))
-				selectedUserEdit.Text = "再生モード";
+				selectedUserEdit.Text = Lockdown.STR_DEFAULT_SHELL_LAUNCHER_USER_NAME;
 			_lockdown.SaveShellLauncherUserName(selectedUserEdit.Text);
 			_lockdown.ShellLauncherUserName = selectedUserEdit.Text;
 			selectedUserText.Text = selectedUserEdit.Text;
-			selsectedUserEditBtn.Visibility = Visibility.Hidden;
+			selectedUserEditBtn.Visibility = Visibility.Hidden;
 			selectedUserEdit.Visibility = Visibility.Hidden;
 			selectedUserLabelL.Visibility = Visibility.Visible;
 			selectedUserLabel.Visibility = Visibility.Visible;

@@ -131,16 +131,16 @@ namespace LockdownSetting
             DragMove();
         }
 
-        public void NavigateWindowByXAMLName(string PageXML)
+        public void NavigateWindowByXAMLName(string pageXAMLName)
         {
             try
             {
-                if (string.IsNullOrEmpty(PageXML))
+                if (string.IsNullOrEmpty(pageXAMLName))
                 {
                     return;
                 }
 
-                NavigationService.Navigate(new Uri(PageXML, UriKind.Relative));
+                NavigationService.Navigate(new Uri(pageXAMLName, UriKind.Relative));
             }
             catch (Exception)
             {

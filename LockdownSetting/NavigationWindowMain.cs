@@ -107,7 +107,7 @@ namespace LockdownSetting
             try
             {
                 ShowsNavigationUI = false;
-                datFilePath = Path.Combine(Utils.GetExecutePath(), "LockdownSetting.dat");
+                datFilePath = Path.Combine(Utils.GetExecutePath(), Lockdown.DAT_FILE_NAME);
                 if (File.Exists(datFilePath))
                 {
                     LoadAppSettings(datFilePath);//ファイルから読み込み
@@ -546,7 +546,7 @@ namespace LockdownSetting
                             applicationSettingsData.diskProtection.E.IsEnabled = false;
                         }
                     }
-                    if (_lockdown.OverlayKind == "Memory")
+                    if (_lockdown.OverlayKind == OverlayInfo.KIND_RAM)
                     {
                         //メモリ
                         applicationSettingsData.diskProtection.overlayInfo.IsRAM = true;
@@ -636,7 +636,7 @@ namespace LockdownSetting
                     {
                         if (CustomWEBBrowserSettings.IsValidWindowsPath(itemData.URIData))
                         {
-                            itemData.URIData = "file://" + itemData.URIData;
+                            itemData.URIData = CustomWEBBrowserSettings.STR_FILE_SCHEME + itemData.URIData;
                         }
                         else
                         {
@@ -650,9 +650,9 @@ namespace LockdownSetting
                     if (applicationSettingsData._keyFilterDataCollection.Count > 0)
                     {
                         applicationSettingsData.keybordLimitation.KeyFilterKey.listKeys.Clear();
-                        foreach (var itemQ in chkList)
+                        foreach (var checkedItem in chkList)
                         {
-                            applicationSettingsData.keybordLimitation.KeyFilterKey.listKeys.Add(itemQ.DispName);
+                            applicationSettingsData.keybordLimitation.KeyFilterKey.listKeys.Add(checkedItem.DispName);
                         }
                     }
                     serializer.Serialize(sw, applicationSettingsData);
@@ -700,8 +700,8 @@ namespace LockdownSetting
                             //シェル切り替えが指示されているときのみ、ユーザー名存在チェックを行う。
                             if (applicationSettingsDataWork.startupSettings.application.Kind != ((int)(StartupAppKind.Desktop)).ToString())
                             {
-                                bool bDoFlag = false;
-                                string docString = "";
+                                bool bCancelImport = false;
+                                string cancelMessage = "";
 
                                 List<string> userList = Utils.GetUserList(this, false);
                                 if (userList == null)
@@ -714,8 +714,8 @@ namespace LockdownSetting
                                     if (userList.Count == 1)
                                     {
                                         //特殊メッセージ：ユーザーが一人の場合設定できないメッセージ
-                                        bDoFlag = true;
-                                        docString = PageManagerClass.SettingsImport.CannotMsg1;
+                                        bCancelImport = true;
+                                        cancelMessage = PageManagerClass.SettingsImport.CannotMsg1;
                                     }
                                 }
                                 else
@@ -735,14 +735,14 @@ namespace LockdownSetting
                                     if (!navigationWindowCustomWizard.ResultsCreateNewUser)
                                     {
                                         //特殊メッセージ：ユーザーが作成されなかった場合設定できないメッセージ
-                                        bDoFlag = true;
-                                        docString = PageManagerClass.SettingsImport.CannotMsg2;
+                                        bCancelImport = true;
+                                        cancelMessage = PageManagerClass.SettingsImport.CannotMsg2;
                                     }
                                 }
                                 //キャンセル時のメッセージ
-                                if (bDoFlag)
+                                if (bCancelImport)
                                 {
-                                    MessageBox.Show(this, docString, "インポート", MessageBoxButton.OK, MessageBoxImage.Warning);
+                                    MessageBox.Show(this, cancelMessage, PageManagerClass.SettingsImport.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                                     return false;
                                 }
                             }
@@ -913,8 +913,8 @@ namespace LockdownSetting
                 }
 
                 fCloseDisable = true;
-                long OverlaySizeGB = 0;
-                string OverlayKind = "Memory";
+                long overlaySizeGB = 0;
+                string overlayKind = OverlayInfo.KIND_RAM;
                 bool bOverlayPassthrough = false;
                 bool bOverlaySizeGBErr = false;
 
@@ -923,7 +923,7 @@ namespace LockdownSetting
                 {
                     if (_uwfSettingList.Count > 0)
                     {
-                        if (!long.TryParse(applicationSettingsData.diskProtection.overlayInfo.SizeGB, out OverlaySizeGB))
+                        if (!long.TryParse(applicationSettingsData.diskProtection.overlayInfo.SizeGB, out overlaySizeGB))
                         {
                             //数値変換失敗
                             MessageBox.Show(
@@ -936,7 +936,7 @@ namespace LockdownSetting
                             return true;
                         }
 
-                        if (OverlaySizeGB < 1)
+                        if (overlaySizeGB < 1)
                         {
                             //容量が不足しています。最小(1G)
                             bOverlaySizeGBErr = true;
@@ -945,15 +945,15 @@ namespace LockdownSetting
                         long overlayFreeSizeGB = 0;
                         if (applicationSettingsData.diskProtection.overlayInfo.IsRAM)
                         {
-                            OverlayKind = "Memory";
+                            overlayKind = OverlayInfo.KIND_RAM;
                             overlayFreeSizeGB = Utils.GetPhysicalMemoryGB();
                         }
                         else
                         {
-                            OverlayKind = "Disk";
+                            overlayKind = OverlayInfo.KIND_DISK;
                             overlayFreeSizeGB = Utils.GetSystemDriveAvailableFreeSizeGB();
 
-                            if (_lockdown.OverlayKind == "Disk")
+                            if (_lockdown.OverlayKind == OverlayInfo.KIND_DISK)
                             {
                                 //ディスクの場合、設定情報はUWFが作ったものであり残存しているものとみなす。
                                 //なので、最低容量チェックでは使用できる空き容量に加算して比較する。
@@ -965,7 +965,7 @@ namespace LockdownSetting
                         }
                         bOverlayPassthrough = applicationSettingsData.diskProtection.overlayInfo.Passthrough;
 
-                        if (overlayFreeSizeGB < OverlaySizeGB)
+                        if (overlayFreeSizeGB < overlaySizeGB)
                         {
                             //容量が不足しています。
                             bOverlaySizeGBErr = true;
@@ -987,7 +987,7 @@ namespace LockdownSetting
                     }
 
                 }
-                string OwnerPassword = "";
+                string autoLogonPassword = "";
 
                 try
                 {
@@ -1017,7 +1017,7 @@ namespace LockdownSetting
                                 SetCursorAndButtons(false);
                                 return true;
                             }
-                            OwnerPassword = navigationWindowCustomWizard.AutoLogonPassword;
+                            autoLogonPassword = navigationWindowCustomWizard.AutoLogonPassword;
                         }
                     }
                 }
@@ -1047,8 +1047,8 @@ namespace LockdownSetting
                         SetUWFSetting();
                         if (_uwfSettingList.Count > 0)
                         {
-                            Int32 lSizeMB = (Int32)(OverlaySizeGB * 1024);
-                            fUWFSettingRet &= _lockdown.SetDiskProtected(_uwfSettingList, OverlayKind, lSizeMB, bOverlayPassthrough);
+                            Int32 overlaySizeMB = (Int32)(overlaySizeGB * 1024);
+                            fUWFSettingRet &= _lockdown.SetDiskProtected(_uwfSettingList, overlayKind, overlaySizeMB, bOverlayPassthrough);
                         }
                         //1個以上true
                         if (_uwfSettingList.Any(x => x.Value == true))
@@ -1146,7 +1146,7 @@ namespace LockdownSetting
                                 bRetAutoLogon = Utils.SetEnabledAutoLogon(
                                     this,
                                     applicationSettingsData.startupSettings.execUser.Name,
-                                    OwnerPassword,
+                                    autoLogonPassword,
                                     true);
                             }
                             else
@@ -1209,11 +1209,9 @@ namespace LockdownSetting
         {
             try
             {
-                bool bRet = true;
-
                 if (applicationSettingsData.otherSettings.BacklightValue >= 0)
                 {
-                    bRet = _lockdown.SetBrightnessValue(applicationSettingsData.otherSettings.BacklightValueOrg);
+                    _lockdown.SetBrightnessValue(applicationSettingsData.otherSettings.BacklightValueOrg);
                 }
             }
             catch (Exception)
