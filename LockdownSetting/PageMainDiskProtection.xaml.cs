@@ -232,37 +232,37 @@ namespace LockdownSetting
                 // ---------------------------------------------
                 // 利用可能サイズ[GB]を取得
                 // ---------------------------------------------
-                long enaleble = 0;
+                long availableSizeGB = 0;
                 if (radioOverlayKindRAM.IsChecked == true)
                 {
-                    enaleble = Utils.GetPhysicalMemoryGB();
+                    availableSizeGB = Utils.GetPhysicalMemoryGB();
                 }
                 else
                 {
-                    enaleble = Utils.GetSystemDriveAvailableFreeSizeGB();
+                    availableSizeGB = Utils.GetSystemDriveAvailableFreeSizeGB();
                     // 設定上オーバーレイとして使用しているディスク領域は、一度破棄された後
                     // 強制再起動を食らって再び立ち上がるので、空き容量に足す
                     NavigationWindowMain windowMain = ViewModel.CurrentNavigationWindow as NavigationWindowMain;
-                    if ((windowMain != null) && (windowMain._lockdown.OverlayKind == "Disk"))
+                    if ((windowMain != null) && (windowMain._lockdown.OverlayKind == OverlayInfo.KIND_DISK))
                     {
                         if (windowMain._lockdown.OverlaySizeGB.HasValue)
                         {
-                            enaleble = enaleble + windowMain._lockdown.OverlaySizeGB.Value;
+                            availableSizeGB = availableSizeGB + windowMain._lockdown.OverlaySizeGB.Value;
                         }
                     }
                 }
                 // ---------------------------------------------
-                if (enaleble > 0)
+                if (availableSizeGB > 0)
                 {
                     // ---------------------------------------------
                     // オーバーレイサイズ入力テキストBOXの
                     // 入力可能文字数をセット（入力値は半角数値のみ受付け）
                     // ---------------------------------------------
-                    int length = (int)Math.Log10(enaleble) + 1;
+                    int length = (int)Math.Log10(availableSizeGB) + 1;
                     textboxOverlaySize.MaxLength = length;
                     textboxOverlaySize.IsEnabled = true;
                     textBlockOverlaySize.IsEnabled = true;
-                    textBlockOverlaySize.Text = String.Format(TMPLT_OVERLAYSIZE_TEXT, enaleble); 
+                    textBlockOverlaySize.Text = String.Format(TMPLT_OVERLAYSIZE_TEXT, availableSizeGB); 
 
                     return true;
                 }
@@ -361,7 +361,7 @@ namespace LockdownSetting
                     int sizeGB = 0;
                     if (!(int.TryParse(textboxOverlaySize.Text.Trim(), out sizeGB)))
                     {
-                        windowMain.applicationSettingsData.diskProtection.overlayInfo.SizeGB = (0).ToString();
+                        windowMain.applicationSettingsData.diskProtection.overlayInfo.SizeGB = OverlayInfo.DEF_SIZE.ToString();
                     }
                     else
                     {

@@ -26,9 +26,9 @@ namespace LockdownSetting
             {
                 base.Page_Loaded(sender, e);
 
-                btnKeybordLimittation.CanCheckedChangeByClick = false;
+                btnKeyboardLimitation.CanCheckedChangeByClick = false;
 
-                toggleButtonRectangles[0] = btnKeybordLimittation;
+                toggleButtonRectangles[0] = btnKeyboardLimitation;
 
                 var win = ViewModel.CurrentNavigationWindow as NavigationWindowMain;
                 if (win != null)
@@ -38,13 +38,13 @@ namespace LockdownSetting
 
                     if (win.envSettingsMgr.dicPageLoadedFirstTime.ContainsKey(win.NavigationService.Source.ToString()))
                     {
-                        var flag = win.envSettingsMgr.dicPageLoadedFirstTime[win.NavigationService.Source.ToString()];
+                        var bPageLoadedFirstTime = win.envSettingsMgr.dicPageLoadedFirstTime[win.NavigationService.Source.ToString()];
                         win.envSettingsMgr.dicPageLoadedFirstTime[win.NavigationService.Source.ToString()] = false;
                     }
                 }
 
-                btnKeybordLimittation.IsChecked = win.applicationSettingsData.keybordLimitation.Enabled;
-                btnKeybordLimittation.UpdateState();
+                btnKeyboardLimitation.IsChecked = win.applicationSettingsData.keybordLimitation.Enabled;
+                btnKeyboardLimitation.UpdateState();
 
                 CustomControlMenu ucmenu = this.GetTemplateChild("MainMenu3") as CustomControlMenu;
                 if (ucmenu != null)
@@ -60,7 +60,7 @@ namespace LockdownSetting
         /// </summary>
         /// <param name="sender">sender</param>
         /// <param name="e">MouseButtonEventArgs</param>
-        private void btnKeybordLimittation_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void btnKeyboardLimitation_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -98,13 +98,13 @@ namespace LockdownSetting
                     if (win != null)
                     {
                         var dlgCustom = new NavigationWindowCustomWizard(PageManagerClass.KeyboardLimitation.KeySelect, win);
-                        dlgCustom.dicTBRCallers[PageManagerClass.CustomWizardCallers.KeyboardLimitation] = btnKeybordLimittation;
+                        dlgCustom.dicTBRCallers[PageManagerClass.CustomWizardCallers.KeyboardLimitation] = btnKeyboardLimitation;
                         dlgCustom.Top = win.Top + PageManagerClass.PageMain.CustomWizardMarginTop;
                         dlgCustom.Left = win.Left + PageManagerClass.PageMain.CustomWizardMarginLeft;
                         dlgCustom.ShowDialog();
 
-                        btnKeybordLimittation.IsChecked = win.applicationSettingsData.keybordLimitation.Enabled;
-                        btnKeybordLimittation.UpdateState();
+                        btnKeyboardLimitation.IsChecked = win.applicationSettingsData.keybordLimitation.Enabled;
+                        btnKeyboardLimitation.UpdateState();
                         win.SaveAppSettings(win.datFilePath);
                     }
                     target.BlockClick = false;

@@ -16,7 +16,7 @@ namespace LockdownSetting
     /// </summary>
     public partial class PageMainOption : BasePageMain
     {
-        private List<OptionButtonClass> toggleButtonRectangleForOpts = new List<OptionButtonClass>();
+        private List<OptionButtonClass> optionButtons = new List<OptionButtonClass>();
         public PageMainOption()
         {
             InitializeComponent();
@@ -36,43 +36,43 @@ namespace LockdownSetting
                 opt6.CanCheckedChangeByClick = false;
                 opt7.CanCheckedChangeByClick = false;
 
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt1,
                     opt = opt1,
                     textBlockDetail = detailOpt1,
                 });
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt2,
                     opt = opt2,
                     textBlockDetail = detailOpt2,
                 });
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt3,
                     opt = opt3,
                     textBlockDetail = detailOpt3,
                 });
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt4,
                     opt = opt4,
                     textBlockDetail = detailOpt4,
                 });
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt5,
                     opt = opt5,
                     textBlockDetail = detailOpt5,
                 });
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt6,
                     opt = opt6,
                     textBlockDetail = detailOpt6,
                 });
-                toggleButtonRectangleForOpts.Add(new OptionButtonClass()
+                optionButtons.Add(new OptionButtonClass()
                 {
                     grid = gridOpt7,
                     opt = opt7,
@@ -95,8 +95,8 @@ namespace LockdownSetting
                             navigationWindowMain.envSettingsMgr.dicPageLoadedFirstTime[navigationWindowMain.NavigationService.Source.ToString()] = false;
                         }
 
-                        var opts = SetupOptionButton(navigationWindowMain);
-                        if (opts > 4)
+                        var optionCount = SetupOptionButton(navigationWindowMain);
+                        if (optionCount > 4)
                         {
                             scrollViewer.VerticalScrollBarVisibility = ScrollBarVisibility.Visible;
                         }
@@ -163,9 +163,9 @@ namespace LockdownSetting
             {
                 if (navigationWindowMain == null)
                     return idx;
-                if (toggleButtonRectangleForOpts == null)
+                if (optionButtons == null)
                     return idx;
-                foreach (var item in toggleButtonRectangleForOpts)
+                foreach (var item in optionButtons)
                 {
                     if (item == null)
                         continue;
@@ -181,15 +181,15 @@ namespace LockdownSetting
                 {
                     if (item == null)
                         continue;
-                    toggleButtonRectangleForOpts[idx].grid.IsEnabled = true;
-                    toggleButtonRectangleForOpts[idx].grid.Visibility = Visibility.Visible;
-                    toggleButtonRectangleForOpts[idx].opt.IsEnabled = true;
-                    toggleButtonRectangleForOpts[idx].opt.Visibility = Visibility.Visible;
-                    toggleButtonRectangleForOpts[idx].opt.AppPath = Utils.ExpandFilePath(item.ExePath);
-                    toggleButtonRectangleForOpts[idx].opt.TextString = item.Text.Replace("\\n", "\n");
-                    toggleButtonRectangleForOpts[idx].opt.UpdateState();
-                    toggleButtonRectangleForOpts[idx].textBlockDetail.Text = item.Detail;
-                    if(++idx >= 7)
+                    optionButtons[idx].grid.IsEnabled = true;
+                    optionButtons[idx].grid.Visibility = Visibility.Visible;
+                    optionButtons[idx].opt.IsEnabled = true;
+                    optionButtons[idx].opt.Visibility = Visibility.Visible;
+                    optionButtons[idx].opt.AppPath = Utils.ExpandFilePath(item.ExePath);
+                    optionButtons[idx].opt.TextString = item.Text.Replace("\\n", "\n");
+                    optionButtons[idx].opt.UpdateState();
+                    optionButtons[idx].textBlockDetail.Text = item.Detail;
+                    if(++idx >= PageManagerClass.INT_OPTION_COUNT_MAX)
                     {
                         idx = 6;
                         break;

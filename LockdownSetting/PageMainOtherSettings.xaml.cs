@@ -278,7 +278,7 @@ namespace LockdownSetting
         /// </summary>
         /// <param name="sender">イベントのソースを保持するオブジェクト</param>
         /// <param name="e">イベントの発生箇所を保持するオブジェクト</param>
-        private void toggleSwitchUSBStrage_Click( object sender, RoutedEventArgs e ) {
+        private void toggleSwitchUSBStorage_Click( object sender, RoutedEventArgs e ) {
             try {
                 updateControlData();
             }

@@ -81,7 +81,7 @@ namespace LockdownSetting
 
                         if (win.envSettingsMgr.dicPageLoadedFirstTime.ContainsKey(win.NavigationService.Source.ToString()))
                         {
-                            var flag = win.envSettingsMgr.dicPageLoadedFirstTime[win.NavigationService.Source.ToString()];
+                            var bPageLoadedFirstTime = win.envSettingsMgr.dicPageLoadedFirstTime[win.NavigationService.Source.ToString()];
                             win.envSettingsMgr.dicPageLoadedFirstTime[win.NavigationService.Source.ToString()] = false;
                         }
 
@@ -95,26 +95,26 @@ namespace LockdownSetting
 
                         DiskProtectionSettings.Text = "C:" + ConvDiskYukoMuko(diskStatusC) + "、D:" + ConvDiskYukoMuko(diskStatusD) + "、E:" + ConvDiskYukoMuko(diskStatusE);
 
-                        string strOverlayKind = "Memory";
+                        string strOverlayKind = OverlayInfo.KIND_RAM;
                         if (win.applicationSettingsData.diskProtection.overlayInfo.IsRAM)
                         {
-                            strOverlayKind = "RAM";
+                            strOverlayKind = OverlayInfo.KIND_RAM_UI;
                         }
                         else
                         {
-                            strOverlayKind = "ディスク";
+                            strOverlayKind = OverlayInfo.KIND_DISK_UI;
                         }
 
                         string strOverlaySize = win.applicationSettingsData.diskProtection.overlayInfo.SizeGB;
 
-                        string strPassthrough = "ON";
+                        string strPassthrough = OverlayInfo.PASSTHROUGH_ON;
                         if (win.applicationSettingsData.diskProtection.overlayInfo.Passthrough)
                         {
-                            strPassthrough = "ON";
+                            strPassthrough = OverlayInfo.PASSTHROUGH_ON;
                         }
                         else
                         {
-                            strPassthrough = "OFF";
+                            strPassthrough = OverlayInfo.PASSTHROUGH_OFF;
                         }
 
                         DiskOverlaySettingsKind.Text = "オーバーレイの種類:" + strOverlayKind;
@@ -128,16 +128,16 @@ namespace LockdownSetting
                         int iKind = 0;
                         if (! Int32.TryParse(win.applicationSettingsData.startupSettings.application.Kind, out iKind))
                         {
-                            iKind = 0;
+                            iKind = (int)StartupAppKind.Desktop;
                         }
 
                         switch(iKind)
                         {
-                            case 0:
+                            case (int)StartupAppKind.Desktop:
                                 strAppText = "デスクトップ";
                                 strUserText = STR_STATUS_NOTHING;
                                 break;
-                            case 1:
+                            case (int)StartupAppKind.CustomBrowser:
                                 strAppText = "カスタムブラウザー";
                                 strUserText = win.applicationSettingsData.startupSettings.execUser.Name;
                                 if (win.applicationSettingsData.startupSettings.execUser.AutoLogon)
@@ -145,7 +145,7 @@ namespace LockdownSetting
                                     strUserText += STR_AUTOLOGON_ENABLED;
                                 }
                                 break;
-                            case 2:
+                            case (int)StartupAppKind.Application:
                                 strAppText = "アプリ";
                                 strUserText = win.applicationSettingsData.startupSettings.execUser.Name;
                                 if (win.applicationSettingsData.startupSettings.execUser.AutoLogon)
@@ -159,10 +159,10 @@ namespace LockdownSetting
                                 break;
                         }
 
-                        StartupSettngs_App.Text = strAppText;
+                        StartupSettings_App.Text = strAppText;
                         StartupSettings_User.Text = strUserText;
 
-                        if (win.applicationSettingsData.startupSettings.application.Kind == 0.ToString())
+                        if (win.applicationSettingsData.startupSettings.application.Kind == ((int)StartupAppKind.Desktop).ToString())
                         {
                             StartupSettings_RebootOrShutdown.Text = STR_STATUS_NOTHING;
                         }
@@ -171,15 +171,15 @@ namespace LockdownSetting
                             int iMode = 0;
                             if (! Int32.TryParse(win.applicationSettingsData.startupSettings.whenTheShellExits.Action, out iMode))
                             {
-                                iMode = 0;
+                                iMode = (int)ShellExitsAction.RestartDevice;
                             }
 
                             switch (iMode)
                             {
-                                case 0:
+                                case (int)ShellExitsAction.RestartDevice:
                                     StartupSettings_RebootOrShutdown.Text = "再起動";
                                     break;
-                                case 1:
+                                case (int)ShellExitsAction.ShutdownDevice:
                                     StartupSettings_RebootOrShutdown.Text = "シャットダウン";
                                     break;
                                 default:
@@ -192,7 +192,7 @@ namespace LockdownSetting
                         KeybordLimitation.Text = ConvYukoMuko(win.applicationSettingsData.keybordLimitation.Enabled);
 
                         OtherSettings_ToastBalloon.Text = ConvYukoMuko(win.applicationSettingsData.otherSettings.EnabledToastBalloon);
-                        OtherSettings_USBstrage.Text = ConvYukoMuko(win.applicationSettingsData.otherSettings.EnabledUSBStorage);
+                        OtherSettings_USBStorage.Text = ConvYukoMuko(win.applicationSettingsData.otherSettings.EnabledUSBStorage);
                         OtherSettings_DriverDelivery.Text = ConvYukoMuko(win.applicationSettingsData.otherSettings.EnabledDriverDelivery);
                         OtherSettings_VBSSecurity.Text = ConvYukoMuko(win.applicationSettingsData.otherSettings.EnabledVBSSecurity);
 
@@ -433,11 +433,11 @@ namespace LockdownSetting
                             {
                                 UpdateSettingsInfo();
                             }
-                            MessageBox.Show(ViewModel.CurrentNavigationWindow, "インポートが完了しました", "インポート", MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show(ViewModel.CurrentNavigationWindow, "インポートが完了しました", PageManagerClass.SettingsImport.Title, MessageBoxButton.OK, MessageBoxImage.Information);
                         }
                         else
                         {
-                            MessageBox.Show(ViewModel.CurrentNavigationWindow, "インポートに失敗しました", "インポート", MessageBoxButton.OK, MessageBoxImage.Warning);
+                            MessageBox.Show(ViewModel.CurrentNavigationWindow, "インポートに失敗しました", PageManagerClass.SettingsImport.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                         }
                     }
                 };

@@ -46,10 +46,10 @@ namespace LockdownSetting
                     // 「適用」・「キャンセル」ボタンコントロールを非活性にする
                     this.ViewModel.vmBtnCommonApply.Enabled = false;
                     this.ViewModel.vmBtnCommonCancel.Enabled = false;
-                    Grid g_mainmenu = this.GetTemplateChild( "MainMenuGrid" ) as Grid;
-                    if (g_mainmenu != null) {
+                    Grid mainMenuGrid = this.GetTemplateChild( "MainMenuGrid" ) as Grid;
+                    if (mainMenuGrid != null) {
                         // コンテナ無効
-                        g_mainmenu.IsEnabled = false;
+                        mainMenuGrid.IsEnabled = false;
                         // メインメニューコントロールを非活性にする
                         SetMainMenuDisabled( "MainMenu1" );
                         SetMainMenuDisabled( "MainMenu2" );

@@ -62,7 +62,7 @@ namespace LockdownSetting
             string strText = "";
             string strEnabled = "有効";
             string strDisabled = "無効";
-            string strNon = "---";
+            string strNone = "---";
             NavigationWindowMain windowMain = ViewModel.CurrentNavigationWindow as NavigationWindowMain;
             TextBoxVerifi.Text = "";
             if (windowMain != null)
@@ -82,7 +82,7 @@ namespace LockdownSetting
                 }
                 else
                 {
-                    strText += strNon;
+                    strText += strNone;
                 }
                 strText += " ";
                 strText += "D:";
@@ -99,7 +99,7 @@ namespace LockdownSetting
                 }
                 else
                 {
-                    strText += strNon;
+                    strText += strNone;
                 }
                 strText += " ";
                 strText += "E:";
@@ -116,54 +116,54 @@ namespace LockdownSetting
                 }
                 else
                 {
-                    strText += strNon;
+                    strText += strNone;
                 }
                 strText += "\r\n";
 
-                string strOverlayKind = "Memory";
+                string strOverlayKind = OverlayInfo.KIND_RAM;
                 if (windowMain.applicationSettingsData.diskProtection.overlayInfo.IsRAM)
                 {
-                    strOverlayKind = "RAM";
+                    strOverlayKind = OverlayInfo.KIND_RAM_UI;
                 }
                 else
                 {
-                    strOverlayKind = "ディスク";
+                    strOverlayKind = OverlayInfo.KIND_DISK_UI;
                 }
                 string strOverlaySize = windowMain.applicationSettingsData.diskProtection.overlayInfo.SizeGB;
-                string strTogglePassthrougu = "ON";
+                string strTogglePassthrough = OverlayInfo.PASSTHROUGH_ON;
                 if (windowMain.applicationSettingsData.diskProtection.overlayInfo.Passthrough)
                 {
-                    strTogglePassthrougu = "ON";
+                    strTogglePassthrough = OverlayInfo.PASSTHROUGH_ON;
                 }
                 else
                 {
-                    strTogglePassthrougu = "OFF";
+                    strTogglePassthrough = OverlayInfo.PASSTHROUGH_OFF;
                 }
                 strText += "    オーバーレイの種類:" + strOverlayKind + "\r\n";
                 strText += "    オーバーレイサイズ:" + strOverlaySize + " GB\r\n";
-                strText += "    ディスクパススルー:" + strTogglePassthrougu;
+                strText += "    ディスクパススルー:" + strTogglePassthrough;
                 strText += "\r\n";
                 strText += "\r\n";
             }
             strText += "起動時の設定\r\n";
             bool blDisplayUserAndAutoLogon = true;
             strText += "    アプリ：";
-            if (windowMain.orgApplicationKind == (0).ToString())
+            if (windowMain.orgApplicationKind == ((int)StartupAppKind.Desktop).ToString())
             {
                 strText += "デスクトップ画面";
                 blDisplayUserAndAutoLogon = false;
             }
-            else if (windowMain.orgApplicationKind == (1).ToString())
+            else if (windowMain.orgApplicationKind == ((int)StartupAppKind.CustomBrowser).ToString())
             {
                 strText += "カスタムブラウザー";
             }
-            else if (windowMain.orgApplicationKind == (2).ToString())
+            else if (windowMain.orgApplicationKind == ((int)StartupAppKind.Application).ToString())
             {
                 strText += "アプリ指定";
             }
             else
             {
-                strText += strNon;
+                strText += strNone;
             }
             strText += "\r\n";
             if (blDisplayUserAndAutoLogon)
@@ -186,11 +186,11 @@ namespace LockdownSetting
             }
             strText += "    終了時の動作\r\n";
             strText += "        動作：";
-            if (windowMain.applicationSettingsData.startupSettings.whenTheShellExits.Action == (0).ToString())
+            if (windowMain.applicationSettingsData.startupSettings.whenTheShellExits.Action == ((int)ShellExitsAction.RestartDevice).ToString())
             {
                 strText += "再起動";
             }
-            else if (windowMain.applicationSettingsData.startupSettings.whenTheShellExits.Action == (1).ToString())
+            else if (windowMain.applicationSettingsData.startupSettings.whenTheShellExits.Action == ((int)ShellExitsAction.ShutdownDevice).ToString())
             {
                 strText += "シャットダウン";
             }
