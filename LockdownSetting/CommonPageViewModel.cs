@@ -172,13 +172,13 @@ namespace LockdownSetting
             // initializer copies the current command property into delegateCommand.
             this.btnCommonApply = new DelegateCommand(OnCommonButtonApply);
             this.btnCommonCancel = new DelegateCommand(OnCommonButtonCancel);
-            this.btnCommonMenu1 = new DelegateCommand(OnCommonButtonnMenu1);
-            this.btnCommonMenu2 = new DelegateCommand(OnCommonButtonnMenu2);
-            this.btnCommonMenu3 = new DelegateCommand(OnCommonButtonnMenu3);
-            this.btnCommonMenu4 = new DelegateCommand(OnCommonButtonnMenu4);
-            this.btnCommonMenu5 = new DelegateCommand(OnCommonButtonnMenu5);
-            this.btnCommonMenu6 = new DelegateCommand(OnCommonButtonnMenu6);
-            this.btnCommonMenu7 = new DelegateCommand(OnCommonButtonnMenu7);
+            this.btnCommonMenu1 = new DelegateCommand(OnCommonButtonMenu1);
+            this.btnCommonMenu2 = new DelegateCommand(OnCommonButtonMenu2);
+            this.btnCommonMenu3 = new DelegateCommand(OnCommonButtonMenu3);
+            this.btnCommonMenu4 = new DelegateCommand(OnCommonButtonMenu4);
+            this.btnCommonMenu5 = new DelegateCommand(OnCommonButtonMenu5);
+            this.btnCommonMenu6 = new DelegateCommand(OnCommonButtonMenu6);
+            this.btnCommonMenu7 = new DelegateCommand(OnCommonButtonMenu7);
 
             // Apply starts disabled and hidden; a page that offers Apply must set Enabled and
             // VisibilityBool itself.
@@ -376,7 +376,7 @@ namespace LockdownSetting
         /// メニューボタン１の押下時処理
         /// </summary>
         /// <param name="parameter"></param>
-        private void OnCommonButtonnMenu1(object parameter)
+        private void OnCommonButtonMenu1(object parameter)
         {
             // A non-string parameter becomes null through the as cast and is treated like an empty
             // one: the click is ignored.
@@ -403,7 +403,7 @@ namespace LockdownSetting
         /// メニューボタン２の押下時処理
         /// </summary>
         /// <param name="parameter"></param>
-        private void OnCommonButtonnMenu2(object parameter)
+        private void OnCommonButtonMenu2(object parameter)
         {
             // Same path as menu 1: a non-empty string parameter goes to NavigateByPageName, and
             // anything else is ignored.
@@ -428,7 +428,7 @@ namespace LockdownSetting
         /// Menu 3 handler; it follows the same path as menu 1, navigating only on a non-empty
         /// string parameter.
         /// </summary>
-        private void OnCommonButtonnMenu3(object parameter)
+        private void OnCommonButtonMenu3(object parameter)
         {
             try
             {
@@ -451,7 +451,7 @@ namespace LockdownSetting
         /// Menu 4 handler, identical in flow to menu 1: an empty or non-string parameter leaves the
         /// page where it is.
         /// </summary>
-        private void OnCommonButtonnMenu4(object parameter)
+        private void OnCommonButtonMenu4(object parameter)
         {
             try
             {
@@ -473,7 +473,7 @@ namespace LockdownSetting
         /// <summary>
         /// Menu 5 handler; a non-empty string parameter is the only case that navigates.
         /// </summary>
-        private void OnCommonButtonnMenu5(object parameter)
+        private void OnCommonButtonMenu5(object parameter)
         {
             try
             {
@@ -495,7 +495,7 @@ namespace LockdownSetting
         /// <summary>
         /// Menu 6 handler, following the same parameter check and navigation as menu 1.
         /// </summary>
-        private void OnCommonButtonnMenu6(object parameter)
+        private void OnCommonButtonMenu6(object parameter)
         {
             try
             {
@@ -518,7 +518,7 @@ namespace LockdownSetting
         /// Menu 7 handler; like the others, it ignores an empty or non-string parameter and
         /// otherwise calls NavigateByPageName.
         /// </summary>
-        private void OnCommonButtonnMenu7(object parameter)
+        private void OnCommonButtonMenu7(object parameter)
         {
             try
             {

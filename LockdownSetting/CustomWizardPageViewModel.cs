@@ -94,11 +94,11 @@ namespace LockdownSetting
         public CustomWizardPageViewModel()
         {
             //コマンド紐づけ
-            this.btnCommonMenu1 = new DelegateCommand(OnCommonButtonnMenu1);
+            this.btnCommonMenu1 = new DelegateCommand(OnCommonButtonMenu1);
             // Commands are created first so that the initializers below can copy them into
             // delegateCommand.
-            this.btnCommonMenu2 = new DelegateCommand(OnCommonButtonnMenu2);
-            this.btnCommonCancel = new DelegateCommand(OnCommonButtonnCancel);
+            this.btnCommonMenu2 = new DelegateCommand(OnCommonButtonMenu2);
+            this.btnCommonCancel = new DelegateCommand(OnCommonButtonCancel);
             // Menu1 is the Next button and Menu2 the Back button. Both start with an empty
             // CommandParam, and the handlers navigate only on a non-empty string parameter, so a
             // page must supply a target or an extraCommand before they do anything.
@@ -146,7 +146,7 @@ namespace LockdownSetting
         /// メニューボタン１の押下時処理
         /// </summary>
         /// <param name="parameter"></param>
-        private void OnCommonButtonnMenu1(object parameter)
+        private void OnCommonButtonMenu1(object parameter)
         {
             try
             {
@@ -179,7 +179,7 @@ namespace LockdownSetting
         /// メニューボタン２の押下時処理
         /// </summary>
         /// <param name="parameter"></param>
-        private void OnCommonButtonnMenu2(object parameter)
+        private void OnCommonButtonMenu2(object parameter)
         {
             try
             {
@@ -210,7 +210,7 @@ namespace LockdownSetting
         /// キャンセルボタン押下時処理
         /// </summary>
         /// <param name="parameter"></param>
-        private void OnCommonButtonnCancel(object parameter)
+        private void OnCommonButtonCancel(object parameter)
         {
             try
             {

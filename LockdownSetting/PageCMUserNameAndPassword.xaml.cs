@@ -9,7 +9,7 @@ namespace LockdownSetting
     /// </summary>
     public partial class PageCMUserNameAndPassword : BasePageCustomWizardCM
     {
-        private string      PageLastName = "";
+        private string      lastPageName = "";
 
         public PageCMUserNameAndPassword()
         {
@@ -40,8 +40,8 @@ namespace LockdownSetting
                     ViewModel.vmBtnCommonCancel.extraCommandRet = null;
                     ViewModel.vmBtnCommonCancel.extraCommandArgs = null;
 
-                    PageLastName = ViewModel.CurrentNavigationWindowCustomWizard.RootNavigationWindow.envSettingsMgr.PageNameLast;
-                    if (PageLastName == PageManagerClass.CustomSettings.UserSettings)
+                    lastPageName = ViewModel.CurrentNavigationWindowCustomWizard.RootNavigationWindow.envSettingsMgr.PageNameLast;
+                    if (lastPageName == PageManagerClass.CustomSettings.UserSettings)
                     {
                         ViewModel.TitleString           = LockdownSetting.PageManagerClass.CustomSettings.Title;
                         textboxUserName.Focus();
@@ -116,9 +116,9 @@ namespace LockdownSetting
                 {
                     if ((bool)Ret)
                     {
-                        if (!string.IsNullOrEmpty(PageLastName))
+                        if (!string.IsNullOrEmpty(lastPageName))
                         {
-                            ViewModel.NavigateByPageName(PageLastName);
+                            ViewModel.NavigateByPageName(lastPageName);
                         }
                     }
                 }
@@ -177,9 +177,9 @@ namespace LockdownSetting
                 // 前のページへ
                 else
                 {
-                    if (!string.IsNullOrEmpty(PageLastName))
+                    if (!string.IsNullOrEmpty(lastPageName))
                     {
-                        ViewModel.NavigateByPageName(PageLastName);
+                        ViewModel.NavigateByPageName(lastPageName);
                     }
                 }
 

@@ -51,9 +51,9 @@ namespace LockdownSetting
                     {
                         int iValue = 0;
                         if (!int.TryParse(AppSettingsData.startupSettings.whenTheShellExits.Action, out iValue))
-                                iValue = 0;
+                                iValue = (int)ShellExitsAction.RestartDevice;
 
-                        if (iValue == 0)
+                        if (iValue == (int)ShellExitsAction.RestartDevice)
                         {
                             btnReboot.IsChecked = true;
                             btnShutdown.IsChecked = false;
@@ -96,7 +96,7 @@ namespace LockdownSetting
                         {
                             if (CustomWEBBrowserSettings.IsValidWindowsPath(item.URIData))
                             {
-                                item.URIData = "file://" + item.URIData;
+                                item.URIData = CustomWEBBrowserSettings.STR_FILE_SCHEME + item.URIData;
                             }
                             else
                             {

@@ -38,9 +38,9 @@ namespace LockdownSetting
                     ViewModel.CurrentNavigationWindowCustomWizard.RootNavigationWindow.envSettingsMgr.PageNameSubCategory = NavigationService.Source.ToString();
 
                     this.btnContentsReference.IsEnabled = true;
-                    this.btnConetentsAdd.IsEnabled = false;
-                    this.btnConetentsUpdate.IsEnabled = false;
-                    this.btnConetentsDelete.IsEnabled = false;
+                    this.btnContentsAdd.IsEnabled = false;
+                    this.btnContentsUpdate.IsEnabled = false;
+                    this.btnContentsDelete.IsEnabled = false;
                     this.btnUp.IsEnabled = false;
                     this.btnDown.IsEnabled = false;
 
@@ -50,10 +50,10 @@ namespace LockdownSetting
                         //起動対象の種類
                         AppSettingsData.startupSettings.application.Kind = ((int)StartupAppKind.CustomBrowser).ToString();
 
-                        int intDefaultDisplayTime = 30;
+                        int intDefaultDisplayTime = ApplicationSettingsData.INT_DEF_DISPLAY_TIME;
                         if (!int.TryParse(AppSettingsData.customWEBBrowserSetting.DefaultDisplayTime, out intDefaultDisplayTime))
                         {
-                            intDefaultDisplayTime = 30;
+                            intDefaultDisplayTime = ApplicationSettingsData.INT_DEF_DISPLAY_TIME;
                         }
 
                         AppSettingsData.customWEBBrowserSetting.Data = CustomWEBBrowserSettings.ReMakeUrlList(AppSettingsData.customWEBBrowserSetting.Data, intDefaultDisplayTime);
@@ -66,16 +66,16 @@ namespace LockdownSetting
                             this.listContents.Focus();
 
                             ViewModel.vmBtnCommonMenu1.Enabled = true;                          //ウィザード 完了 ボタンを有効にする
-                            this.btnConetentsAdd.IsEnabled = true;
+                            this.btnContentsAdd.IsEnabled = true;
 
-                            this.btnConetentsUpdate.IsEnabled = true;
-                            this.btnConetentsDelete.IsEnabled = true;
+                            this.btnContentsUpdate.IsEnabled = true;
+                            this.btnContentsDelete.IsEnabled = true;
                             this.btnUp.IsEnabled = true;
                             this.btnDown.IsEnabled = true;
 
-                            if (this.listContents.Items.Count >= 60)
+                            if (this.listContents.Items.Count >= CustomWEBBrowserSettings.MAX_URLS)
                             {
-                                this.btnConetentsAdd.IsEnabled = false;
+                                this.btnContentsAdd.IsEnabled = false;
                             }
                         }
 
@@ -132,7 +132,7 @@ namespace LockdownSetting
             }
         }
 
-        private void btnConetentsAdd_Click(object sender, RoutedEventArgs e)
+        private void btnContentsAdd_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -151,7 +151,7 @@ namespace LockdownSetting
                 int displaySec = int.Parse(textBrowserDisplaySec.Text);
 
                 //項目Max確認
-                if (this.listContents.Items.Count >= 60)
+                if (this.listContents.Items.Count >= CustomWEBBrowserSettings.MAX_URLS)
                 {
                     return;
                 }
@@ -179,8 +179,8 @@ namespace LockdownSetting
                 {
                     ViewModel.vmBtnCommonMenu1.Enabled = true;                          //ウィザード　完了 ボタンを有効にする
 
-                    this.btnConetentsUpdate.IsEnabled = true;
-                    this.btnConetentsDelete.IsEnabled = true;
+                    this.btnContentsUpdate.IsEnabled = true;
+                    this.btnContentsDelete.IsEnabled = true;
                     this.btnUp.IsEnabled = true;
                     this.btnDown.IsEnabled = true;
                 }
@@ -188,16 +188,16 @@ namespace LockdownSetting
                 {
                     ViewModel.vmBtnCommonMenu1.Enabled = false;                      //ウィザード　完了 ボタンを無効にする
 
-                    this.btnConetentsUpdate.IsEnabled = false;
-                    this.btnConetentsDelete.IsEnabled = false;
+                    this.btnContentsUpdate.IsEnabled = false;
+                    this.btnContentsDelete.IsEnabled = false;
                     this.btnUp.IsEnabled = false;
                     this.btnDown.IsEnabled = false;
                 }
 
                 //項目の最大設定
-                if (iItemCount >= 60)
+                if (iItemCount >= CustomWEBBrowserSettings.MAX_URLS)
                 {
-                    this.btnConetentsAdd.IsEnabled = false;
+                    this.btnContentsAdd.IsEnabled = false;
                 }
             }
             catch (Exception ex)
@@ -206,7 +206,7 @@ namespace LockdownSetting
             }
         }
 
-        private void btnConetentsUpdate_Click(object sender, RoutedEventArgs e)
+        private void btnContentsUpdate_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -241,7 +241,7 @@ namespace LockdownSetting
             }
         }
 
-        private void btnConetentsDelete_Click(object sender, RoutedEventArgs e)
+        private void btnContentsDelete_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -264,14 +264,14 @@ namespace LockdownSetting
                         }
                         listContents.Focus();
 
-                        this.btnConetentsAdd.IsEnabled = true;
+                        this.btnContentsAdd.IsEnabled = true;
                     }
                     else if (iItemCount == 0)
                     {
                         ViewModel.vmBtnCommonMenu1.Enabled = false;                      //ウィザード　完了 ボタンを無効にする
 
-                        this.btnConetentsUpdate.IsEnabled = false;
-                        this.btnConetentsDelete.IsEnabled = false;
+                        this.btnContentsUpdate.IsEnabled = false;
+                        this.btnContentsDelete.IsEnabled = false;
                         this.btnUp.IsEnabled = false;
                         this.btnDown.IsEnabled = false;
                     }
@@ -374,9 +374,9 @@ namespace LockdownSetting
         private void textEditURI_TextChanged(object sender, TextChangedEventArgs e)
         {
             //項目の最大設定
-            if (this.listContents.Items.Count >= 60)
+            if (this.listContents.Items.Count >= CustomWEBBrowserSettings.MAX_URLS)
             {
-                this.btnConetentsAdd.IsEnabled = false;
+                this.btnContentsAdd.IsEnabled = false;
                 return;
             }
 
@@ -387,8 +387,8 @@ namespace LockdownSetting
         {
             try
             {
-                this.btnConetentsAdd.IsEnabled = false;
-                this.btnConetentsUpdate.IsEnabled = false;
+                this.btnContentsAdd.IsEnabled = false;
+                this.btnContentsUpdate.IsEnabled = false;
 
                 if (string.IsNullOrEmpty(textEditURI.Text))
                 {
@@ -401,19 +401,19 @@ namespace LockdownSetting
                 }
 
                 int displaySec = int.Parse(textBrowserDisplaySec.Text);
-                if (displaySec < 1)
+                if (displaySec < CustomWEBBrowserSettings.MIN_DISPLAY_TIME)
                 {
                     return;
                 }
-                if (displaySec > 60)
+                if (displaySec > CustomWEBBrowserSettings.MAX_DISPLAY_TIME)
                 {
                     return;
                 }
 
-                this.btnConetentsAdd.IsEnabled = true;
+                this.btnContentsAdd.IsEnabled = true;
                 if (this.listContents.SelectedIndex > -1)
                 {
-                    this.btnConetentsUpdate.IsEnabled = true;
+                    this.btnContentsUpdate.IsEnabled = true;
                 }
             }
             catch (Exception ex)
@@ -431,7 +431,7 @@ namespace LockdownSetting
                 {
                     if (CustomWEBBrowserSettings.IsValidWindowsPath(item.URIData))
                     {
-                        item.URIData = "file://" + item.URIData;
+                        item.URIData = CustomWEBBrowserSettings.STR_FILE_SCHEME + item.URIData;
                     }
                     else if (CustomWEBBrowserSettings.IsValidURL(item.URIData))
                     {

@@ -39,7 +39,7 @@ namespace LockdownSetting
 
                     this.btnCSDeleteUser.IsEnabled = false;
 
-                    GetuserList();
+                    GetUserList();
 
                     if (AppSettingsData != null)
                     {
@@ -73,7 +73,7 @@ namespace LockdownSetting
             }
         }
 
-        private async void GetuserList()
+        private async void GetUserList()
         {
             try
             {
@@ -89,13 +89,13 @@ namespace LockdownSetting
                           new ManagementObjectSearcher(new SelectQuery("Win32_UserAccount", "Domain='" + System.Environment.MachineName + "'")))
                         {
                             using (ManagementObjectCollection users = searcher.Get())
-                            foreach (ManagementObject envVar in users)
-                            using (envVar)
+                            foreach (ManagementObject userAccount in users)
+                            using (userAccount)
                             {
-                                bool? isDisabled = envVar["Disabled"] as bool?;//無効であるか
+                                bool? isDisabled = userAccount["Disabled"] as bool?;//無効であるか
                                 if (isDisabled != null && isDisabled == false)
                                 {
-                                    CSUserListView.Items.Add(envVar["Name"].ToString());
+                                    CSUserListView.Items.Add(userAccount["Name"].ToString());
                                 }
                             }
                         }
@@ -183,7 +183,7 @@ namespace LockdownSetting
 
                 if (Utils.DeleteUser(ViewModel.CurrentNavigationWindowCustomWizard, CSUserListView.SelectedItem.ToString()))
                 {
-                    GetuserList();
+                    GetUserList();
                 }
             }
             catch (Exception ex)

@@ -66,10 +66,10 @@ namespace LockdownSetting
                     ViewModel.vmBtnCommonCancel.Enabled = true;
                     ViewModel.vmBtnCommonCancel.VisibilityBool = true;
 
-                    CustomWizardPageViewModel xType = (this.DataContext as CustomWizardPageViewModel);
-                    if (xType != null)
+                    CustomWizardPageViewModel xViewModel = (this.DataContext as CustomWizardPageViewModel);
+                    if (xViewModel != null)
                     {
-                        xType.TitleString = PageManagerClass.KeyboardLimitation.Title;
+                        xViewModel.TitleString = PageManagerClass.KeyboardLimitation.Title;
                     }
 
                     NavigationWindowMain topWindow = ViewModel.CurrentNavigationWindowCustomWizard.RootNavigationWindow;
@@ -131,12 +131,12 @@ namespace LockdownSetting
                 if (ViewModel != null)
                 {
                     AppSettingsData.keybordLimitation.Enabled = AppSettingsData._keyFilterDataCollection.Any(x => x.CheckStatus);
-                    var xAppList = AppSettingsData._keyFilterDataCollection.Where(x => x.CheckStatus && x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL).ToList();
-                    if (xAppList != null)
+                    var xCheckedKeyList = AppSettingsData._keyFilterDataCollection.Where(x => x.CheckStatus && x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL).ToList();
+                    if (xCheckedKeyList != null)
                     {
 
                         AppSettingsData.keybordLimitation.KeyFilterKey.listKeys.Clear();
-                        foreach (var item in xAppList)
+                        foreach (var item in xCheckedKeyList)
                         {
                             AppSettingsData.keybordLimitation.KeyFilterKey.listKeys.Add(item.DispName);
                         }
@@ -168,36 +168,36 @@ namespace LockdownSetting
         {
             try
             {
-                KeyFilterSettingViewModel xValue = (KeyFilterSettingViewModel)((CheckBox)sender).Tag;
-                if (xValue != null)
+                KeyFilterSettingViewModel xClickedItem = (KeyFilterSettingViewModel)((CheckBox)sender).Tag;
+                if (xClickedItem != null)
                 {
-                    if (xValue.KeyButtonType == KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL)
+                    if (xClickedItem.KeyButtonType == KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL)
                     {
-                        bool xbFlag = false;
+                        bool xbChecked = false;
                         if (((CheckBox)sender).IsChecked == true)
                         {
-                            xbFlag = true;
+                            xbChecked = true;
                         }
 
                         for (int i = 0; i < AppSettingsData._keyFilterDataCollection.Count; i++)
                         {
                             if (KeyFilterSettingViewModel.EnabledFilter && !AppSettingsData._keyFilterDataCollection[i].SimpleMode) continue;
 
-                            AppSettingsData._keyFilterDataCollection[i].CheckStatus = xbFlag;
+                            AppSettingsData._keyFilterDataCollection[i].CheckStatus = xbChecked;
                         }
                     }
                     else
                     {
-                        xValue.CheckStatus = !xValue.CheckStatus;
+                        xClickedItem.CheckStatus = !xClickedItem.CheckStatus;
 
-                        bool bAllFlag = true;
+                        bool bAllChecked = true;
                         foreach (KeyFilterSettingViewModel item in AppSettingsData._keyFilterDataCollection)
                         {
                             if (item.KeyButtonType == KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL) continue;
 
                             if (!item.CheckStatus)
                             {
-                                bAllFlag = false;
+                                bAllChecked = false;
                                 break;
                             }
                         }
@@ -209,15 +209,15 @@ namespace LockdownSetting
                                 Where(x => x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL &&
                                 x.SimpleMode).Any(x => !x.CheckStatus))
                             {
-                                bAllFlag = false;
+                                bAllChecked = false;
                             }
                             else
                             {
-                                bAllFlag = true;
+                                bAllChecked = true;
                             }
                         }
 
-                        AppSettingsData._keyFilterDataCollection[0].CheckStatus = bAllFlag;
+                        AppSettingsData._keyFilterDataCollection[0].CheckStatus = bAllChecked;
                     }
 
                     //  いずれかのチェックが入っていれば設定ボタンが押せる
@@ -251,7 +251,7 @@ namespace LockdownSetting
                 KeyFilterSettingViewModel vm = new KeyFilterSettingViewModel();
                 AppSettingsData._keyFilterDataCollection.Clear();
 
-                var xValue = Properties.Settings.Default.KeyboardFilterSimplicityKeys.Cast<string>().ToList();
+                var xSimplicityKeys = Properties.Settings.Default.KeyboardFilterSimplicityKeys.Cast<string>().ToList();
 
                 vm.DispName = Properties.Resources.STR_ALL_SELECT;
                 vm.CheckStatus = false;
@@ -259,7 +259,7 @@ namespace LockdownSetting
                 vm.KeyButtonType = KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL;
                 AppSettingsData._keyFilterDataCollection.Add(vm);
 
-                bool bAll = true;
+                bool bAllChecked = true;
                 foreach (var key in PredefinedKeys.Keys)
                 {
                     vm = new KeyFilterSettingViewModel();
@@ -267,11 +267,11 @@ namespace LockdownSetting
                     vm.CheckStatus = PredefinedKeys[key];
                     if (!vm.CheckStatus)
                     {
-                        bAll = false;
+                        bAllChecked = false;
                     }
 
                     vm.SimpleMode = false;
-                    if (xValue.Any(x => x.ToUpper() == key.ToUpper()))
+                    if (xSimplicityKeys.Any(x => x.ToUpper() == key.ToUpper()))
                     {
                         vm.SimpleMode = true;
                     }
@@ -280,7 +280,7 @@ namespace LockdownSetting
                     AppSettingsData._keyFilterDataCollection.Add(vm);
                 }
 
-                AppSettingsData._keyFilterDataCollection[0].CheckStatus = bAll;
+                AppSettingsData._keyFilterDataCollection[0].CheckStatus = bAllChecked;
             }
             catch (Exception ex)
             {
@@ -360,21 +360,21 @@ namespace LockdownSetting
 
             if (AppSettingsData._keyFilterDataCollection == null) return;
 
-            KeyFilterSettingViewModel xValue = AppSettingsData._keyFilterDataCollection.
+            KeyFilterSettingViewModel xSelectAllItem = AppSettingsData._keyFilterDataCollection.
                 FirstOrDefault(x => x.KeyButtonType == KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL);
 
-            if (xValue != null)
+            if (xSelectAllItem != null)
             {
                 KeyFilterSettingViewModel.EnabledFilter = bEnabled;
 
-                xValue.CheckStatus = true;
+                xSelectAllItem.CheckStatus = true;
                 if (bEnabled)
                 {
                     if (AppSettingsData._keyFilterDataCollection.
                         Where(x => x.KeyButtonType != KeyFilterSettingViewModel.ButtonType.TYPE_SELECTALL &&
                         x.SimpleMode).Any(x => !x.CheckStatus))
                     {
-                        xValue.CheckStatus = false;
+                        xSelectAllItem.CheckStatus = false;
                     }
                 }
                 else
@@ -382,7 +382,7 @@ namespace LockdownSetting
                     //  全部見えない場合も全選択は選択をはずす
                     if (AppSettingsData._keyFilterDataCollection.Any(x => !x.CheckStatus))
                     {
-                        xValue.CheckStatus = false;
+                        xSelectAllItem.CheckStatus = false;
                     }
                 }
 
@@ -417,7 +417,7 @@ namespace LockdownSetting
 
         public object Data
         {
-            get { return (object)GetValue(DataProperty); }
+            get { return GetValue(DataProperty); }
             set { SetValue(DataProperty, value); }
         }
         

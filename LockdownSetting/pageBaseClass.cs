@@ -61,11 +61,11 @@ namespace LockdownSetting
                     this.ViewModel.vmBtnCommonCancel.VisibilityBool = true;
                     // The same window cast again; AppSettingsData is replaced only for a wizard
                     // window, otherwise its earlier value is kept.
-                    NavigationWindowCustomWizard root = this.ViewModel.CurrentNavigationWindow as NavigationWindowCustomWizard;
-                    if (root != null)
+                    NavigationWindowCustomWizard wizardWindow = this.ViewModel.CurrentNavigationWindow as NavigationWindowCustomWizard;
+                    if (wizardWindow != null)
                     {
                         /* ページ毎の ApplicationSettingsData 取得 */
-                        this.AppSettingsData = root.appSettingsDataNavWindowCustomWizard;
+                        this.AppSettingsData = wizardWindow.appSettingsDataNavWindowCustomWizard;
                     }
                     /* DataContextにwindowで設定されているClassを設定する */
                     base.DataContext = this.ViewModel;
