@@ -94,7 +94,7 @@ namespace LockdownSetting
 
         public object MainCommandParameter
         {
-            get { return (object)this.GetValue(MainCommandParameterProperty); }
+            get { return this.GetValue(MainCommandParameterProperty); }
             set { this.SetValue(MainCommandParameterProperty, value); }
         }
         private static void MainCommandParameterChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { }
@@ -107,10 +107,7 @@ namespace LockdownSetting
             get { return (bool)this.GetValue(ToggleAnimationEnabledProperty); }
             set { this.SetValue(ToggleAnimationEnabledProperty, value); }
         }
-        private static void ToggleAnimationEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            bool res = ((CustomControlMenu)d).OnApplyTemplateDone;
-        }
+        private static void ToggleAnimationEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { }
 
         /// <summary>
         /// The default is Transparent, so a selected item has a transparent header and transparent

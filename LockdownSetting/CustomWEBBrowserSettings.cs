@@ -138,8 +138,8 @@ namespace LockdownSetting
                 // Characters not allowed in a file name, including the directory separator and the
                 // colon, are escaped for use inside a character class, so no path segment may
                 // contain them.
-                var invalidPathChars = new string(Path.GetInvalidFileNameChars());
-                invalidPathChars = Regex.Escape(invalidPathChars);
+                var invalidFileNameChars = new string(Path.GetInvalidFileNameChars());
+                invalidFileNameChars = Regex.Escape(invalidFileNameChars);
 
                 string directorySeparatorChar = Regex.Escape(Path.DirectorySeparatorChar.ToString());
                 path = Utils.ExpandFilePath(path);
@@ -148,7 +148,7 @@ namespace LockdownSetting
                 // \\server\share match. C:\ and C:Users do not, because at least one non-empty
                 // segment after a separator is required.
                 if (Regex.IsMatch(path,
-                        string.Format(@"\A(?:[a-z]:|{1})(?:{1}[^{0}]+)+\z", invalidPathChars,
+                        string.Format(@"\A(?:[a-z]:|{1})(?:{1}[^{0}]+)+\z", invalidFileNameChars,
                             directorySeparatorChar),
                             RegexOptions.IgnoreCase))
                 {
@@ -164,7 +164,7 @@ namespace LockdownSetting
             return false;
         }
 
-        public static bool IsValidURL(string path)
+        public static bool IsValidURL(string url)
         {
             //URL検査
             try
@@ -172,7 +172,7 @@ namespace LockdownSetting
                 // The match is anchored at both ends: an optional leading s, then http or https,
                 // then :// and one or more characters from the listed set. A space or any other
                 // character makes it false.
-                if (Regex.IsMatch(path, @"\As?https?://[-_.!~*'()a-zA-Z0-9;/?:@&=+$,%#]+\z"))
+                if (Regex.IsMatch(url, @"\As?https?://[-_.!~*'()a-zA-Z0-9;/?:@&=+$,%#]+\z"))
                 {
                     return true;
                 }

@@ -99,7 +99,7 @@ namespace LockdownSetting
         {
             try
             {
-                // Trace: text "0" parses to 0, which is below INT_MIN_NUM, so it becomes "30" and
+                // For example, text "0" parses to 0, which is below INT_MIN_NUM, so it becomes "30" and
                 // focus stays; text "45" is kept and focus moves on normally.
                 bool isReset = false;
                 if (String.IsNullOrEmpty(this.Text) == true)

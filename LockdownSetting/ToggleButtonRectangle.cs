@@ -29,9 +29,6 @@ namespace LockdownSetting
 
         private static void TextStringChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj                             = (ToggleButtonRectangle)d;
-            var        OnApplyTemplateDone      = obj.OnApplyTemplateDone;
-
         }
 
 
@@ -42,9 +39,6 @@ namespace LockdownSetting
 
         private static void ToggleAnimationEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (ToggleButtonRectangle)d;
-            var OnApplyTemplateDone = obj.OnApplyTemplateDone;
-
         }
 
         public static readonly DependencyProperty OSAccentColorProperty =
@@ -54,11 +48,10 @@ namespace LockdownSetting
 
         private static void OSAccentColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (ToggleButtonRectangle)d;
-            var OnApplyTemplateDone = obj.OnApplyTemplateDone;
-            if (OnApplyTemplateDone)
+            var button = (ToggleButtonRectangle)d;
+            if (button.OnApplyTemplateDone)
             {
-                obj.UpdateState();
+                button.UpdateState();
             }
 
         }
@@ -97,16 +90,12 @@ namespace LockdownSetting
                 }
                 if (this.IsChecked.Value)
                 {
-                    bool bAnimation = this.ToggleAnimationEnabled;
-
 			        toggleBorder.Background				= new System.Windows.Media.SolidColorBrush(OSAccentColor);
                     toggleText.Text                     = TextString;
 			        toggleText.Foreground				= new System.Windows.Media.SolidColorBrush(Colors.White);
                 }
                 else
                 {
-                    bool bAnimation = this.ToggleAnimationEnabled;
-
 			        toggleBorder.Background				= new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(217, 217, 217));
                     toggleText.Text                     = TextString;
 			        toggleText.Foreground				= new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(60, 60, 60));

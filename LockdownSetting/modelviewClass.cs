@@ -76,18 +76,18 @@ namespace LockdownSetting
         {
             try
             {
-                int backLightValue = INT_DEF_DISPLAY_TIME;
+                int defaultDisplayTime = INT_DEF_DISPLAY_TIME;
                 // TryParse leaves 0 in the out variable when it fails, so the default is assigned
                 // again; a null, empty or non-numeric value such as "abc" becomes 30.
-                if (!Int32.TryParse(this.customWEBBrowserSetting.DefaultDisplayTime, out backLightValue))
+                if (!Int32.TryParse(this.customWEBBrowserSetting.DefaultDisplayTime, out defaultDisplayTime))
                 {
-                    backLightValue = INT_DEF_DISPLAY_TIME;
+                    defaultDisplayTime = INT_DEF_DISPLAY_TIME;
                 }
                 // Clamps into 1..60: "0" or "-5" gives 1, "90" gives 60, "15" stays 15.
-                backLightValue = Math.Max(backLightValue, 1);
-                backLightValue = Math.Min(backLightValue, 60);
+                defaultDisplayTime = Math.Max(defaultDisplayTime, CustomWEBBrowserSettings.MIN_DISPLAY_TIME);
+                defaultDisplayTime = Math.Min(defaultDisplayTime, CustomWEBBrowserSettings.MAX_DISPLAY_TIME);
                 // Writing the number back normalises the stored text, so " 15 " is saved as "15".
-                this.customWEBBrowserSetting.DefaultDisplayTime = backLightValue.ToString();
+                this.customWEBBrowserSetting.DefaultDisplayTime = defaultDisplayTime.ToString();
 
                 int browserEmulation = INT_DEF_BROWSEREMULATION;
                 // Unlike the display time this value gets no range check; any integer text is kept
@@ -100,7 +100,7 @@ namespace LockdownSetting
 
                 // ReMakeUrlList receives the already clamped time, never the raw text, and the
                 // property is reassigned with whatever it returns.
-                this.customWEBBrowserSetting.Data = CustomWEBBrowserSettings.ReMakeUrlList(this.customWEBBrowserSetting.Data, backLightValue);
+                this.customWEBBrowserSetting.Data = CustomWEBBrowserSettings.ReMakeUrlList(this.customWEBBrowserSetting.Data, defaultDisplayTime);
                 return true;
             }
             catch (Exception)
