@@ -89,12 +89,12 @@ namespace CustomBrowser
                 if (applicationSettingsDataForCustomBrowser != null)
                 {
     				// デフォルトの表示時間を取得
-    				int tmpInt = DEF_DISPLAY_TIME;
-    				if (Int32.TryParse(applicationSettingsDataForCustomBrowser.CustomWEBBrowserSetting.DefaultDisplayTime, out tmpInt) == false)
-    					tmpInt = DEF_DISPLAY_TIME;
-    				tmpInt = Math.Max(tmpInt, MIN_DISPLAY_TIME);
-    				tmpInt = Math.Min(tmpInt, MAX_DISPLAY_TIME);
-    				_defaultDisplayTime = tmpInt;
+    				int displayTime = DEF_DISPLAY_TIME;
+    				if (Int32.TryParse(applicationSettingsDataForCustomBrowser.CustomWEBBrowserSetting.DefaultDisplayTime, out displayTime) == false)
+    					displayTime = DEF_DISPLAY_TIME;
+    				displayTime = Math.Max(displayTime, MIN_DISPLAY_TIME);
+    				displayTime = Math.Min(displayTime, MAX_DISPLAY_TIME);
+    				_defaultDisplayTime = displayTime;
     				// 表示時間が最小値を下回らないようにする
     				_defaultDisplayTime = Math.Max(_defaultDisplayTime, MIN_DISPLAY_TIME);
     				
@@ -137,22 +137,22 @@ namespace CustomBrowser
     				}
                     
                     // リストから１行で取得
-    				string tempWebUrl = item.URIData;
-    				int tempDisplaySec = item.DisplaySec;
-    				if (IsStartWithUrlScheme(tempWebUrl))
+    				string url = item.URIData;
+    				int displaySec = item.DisplaySec;
+    				if (IsStartWithUrlScheme(url))
     				{
     					// DATファイルで設定された表示時間を読み込む処理
-    					if (tempDisplaySec < MIN_DISPLAY_TIME)
+    					if (displaySec < MIN_DISPLAY_TIME)
     					{
     						// 表示確認時間がない場合
-    						tempDisplaySec = _defaultDisplayTime;
-    					} else if (MAX_DISPLAY_TIME < tempDisplaySec)
+    						displaySec = _defaultDisplayTime;
+    					} else if (MAX_DISPLAY_TIME < displaySec)
     					{
     						// 表示確認時間がMAXを超えていた場合
-    						tempDisplaySec = _defaultDisplayTime;
+    						displaySec = _defaultDisplayTime;
     					}
     					
-    					_urlList.Add(new NavigateItem(tempWebUrl, tempDisplaySec));
+    					_urlList.Add(new NavigateItem(url, displaySec));
     				}
                 }
 
@@ -196,13 +196,13 @@ namespace CustomBrowser
                     int sepIndex = value.IndexOf(",");
                     if (sepIndex > 0)
                     {
-                        string temp = value.Substring(0, sepIndex).TrimEnd();
+                        string displaySecText = value.Substring(0, sepIndex).TrimEnd();
                         value = value.Substring(sepIndex + 1).TrimStart();
                         if (IsStartWithUrlScheme(value))
                         {
                             // INIファイルに設定された表示時間を読み込む処理
                             int displaySec = 0;
-                            if ( !Int32.TryParse(temp, out displaySec) )
+                            if ( !Int32.TryParse(displaySecText, out displaySec) )
                             {
                                 // 表示確認時間がない場合
                                 displaySec = _defaultDisplayTime;
@@ -226,8 +226,8 @@ namespace CustomBrowser
         
         private bool IsStartWithUrlScheme(string url)
         {
-            string[] fileShemes = new string[]{ "http://", "https://", "file://" };
-            foreach (string scheme in fileShemes)
+            string[] urlSchemes = new string[]{ "http://", "https://", "file://" };
+            foreach (string scheme in urlSchemes)
             {
                 if (url.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))
                     return true;

@@ -54,10 +54,10 @@ namespace CustomBrowser
             string filePath,
             Int32 defaultValue = -1)
         {
-            string s =  ReadStringFromIni(section, key, filePath, "", 4096);
-            Int32 iValue = 0;
-            if (Int32.TryParse(s, out iValue))
-                return iValue;
+            string readText =  ReadStringFromIni(section, key, filePath, "", 4096);
+            Int32 readValue = 0;
+            if (Int32.TryParse(readText, out readValue))
+                return readValue;
             return defaultValue;
         }
 
@@ -70,8 +70,7 @@ namespace CustomBrowser
         {
             StringBuilder sb = new StringBuilder(maxLength);
             NativeMethods.GetPrivateProfileString(section, key, defaultValue, sb, maxLength, filePath);
-            string s = sb.ToString();
-            return s;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -92,7 +91,7 @@ namespace CustomBrowser
                         // 先頭から最大８バイト分処理する
                         fs.Seek(0, SeekOrigin.Begin);
                         List<string> listHeader = new List<string>(){ "424D", "FFD8", "89504E470D0A1A0A", "474946"};
-                        var sbWork = new StringBuilder(16);
+                        var headerHex = new StringBuilder(16);
 
                         // 以下の処理で取得した16進値を比較し、画像ファイルかどうかを判定する
                         for (int i = 0; i < 8 ; i++)
@@ -100,9 +99,9 @@ namespace CustomBrowser
                             int b = fs.ReadByte();
                             if (b >= 0)
                             {
-                                sbWork.Append(b.ToString("X2"));
+                                headerHex.Append(b.ToString("X2"));
                             }
-                            isImage = listHeader.Any(x => x == sbWork.ToString());
+                            isImage = listHeader.Any(x => x == headerHex.ToString());
                             if (isImage || b < 0)
                                 break;
                         }
